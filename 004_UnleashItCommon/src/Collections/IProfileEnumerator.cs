@@ -1,0 +1,7 @@
+namespace UnleashIt.Common.Collections {
+	public interface IProfileEnumerator {
+		Profile Current { get; }
+		bool MoveNext();
+		void Reset();
+	}
+}

@@ -1,0 +1,4 @@
+namespace UnleashIt.Common
+{
+    public delegate void FileTransferEventHandler(object sender, FileTransferEventArgs e);
+}
