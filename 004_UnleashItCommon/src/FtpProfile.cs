@@ -1,4 +1,5 @@
 using System;
+using XenoCode.User;
 
 namespace UnleashIt.Common
 {

@@ -458,7 +458,7 @@ namespace UnleashIt.Common
 		///<summary>Method that checks for all directories in the path for bad folders</summary>
 		private bool AllSubdirsGood(string dirName)
 		{
-			string[] subDirs = dirName.Split(@"\".ToCharArray());
+			string[] subDirs = dirName.Split(@"\/".ToCharArray());
 			bool allGood = true;
 
 			foreach (string subDir in subDirs)

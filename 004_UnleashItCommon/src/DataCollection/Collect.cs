@@ -1,5 +1,6 @@
 using System;
 using System.Data.SqlClient;
+using pelbeDex.Apps.WebDeploy.Common.CollectionService;
 
 namespace UnleashIt.Common.DataCollection
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace pelbeDex.Apps.WebDeploy.Common
+namespace UnleashIt.Common
 {
 	/// <summary>
 	/// CurrentFileName keeps the name given at construction; FileName starts equal to it and may be

@@ -1,6 +1,6 @@
 using System;
 
-namespace pelbeDex.Apps.WebDeploy.Common
+namespace UnleashIt.Common
 {
 	/// <summary>
 	/// Records one file that could not be copied; all values are set once and cannot change.

@@ -1,4 +1,4 @@
-namespace pelbeDex.Apps.WebDeploy.Common
+namespace UnleashIt.Common
 {
 	/// <summary>
 	/// Unlike FileCopyInfo, both values can be changed after construction.

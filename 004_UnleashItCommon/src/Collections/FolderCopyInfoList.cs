@@ -1,13 +1,12 @@
 using System;
 using System.Collections;
 
-namespace pelbeDex.Apps.WebDeploy.Common
+namespace UnleashIt.Common.Collections
 {
 	/// <summary>
-	/// Looks entries up by Path, ignoring case; the item passed is compared through its ToString,
-	/// so a path string matches its entry.
+	/// Same case-ignoring Path lookup as FileCopyInfoList, but for FolderCopyInfo elements.
 	/// </summary>
-	public class FileCopyInfoList : ArrayList
+	public class FolderCopyInfoList : TypedList<FolderCopyInfo>
 	{
 		#region Methods
 
@@ -15,9 +14,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			bool retvalue = false;
 
-			// Every element must be a FileCopyInfo, or the cast in the loop throws.
-			foreach(FileCopyInfo fci in this)
+			foreach(FolderCopyInfo fci in this)
 			{
+                // A null item or an element with a null Path throws here.
                 if (fci.Path.ToLower() == item.ToString().ToLower())
 				{
 					retvalue = true;
@@ -33,7 +32,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
 			for (int i=0;i<this.Count;i++)
 			{	
-				FileCopyInfo item = (FileCopyInfo)this[i];
+				FolderCopyInfo item = (FolderCopyInfo)this[i];
 				if (item.Path.ToLower() == value.ToString().ToLower())
 				{
 					retvalue = i;

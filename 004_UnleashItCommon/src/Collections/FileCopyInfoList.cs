@@ -1,12 +1,13 @@
 using System;
 using System.Collections;
 
-namespace pelbeDex.Apps.WebDeploy.Common
+namespace UnleashIt.Common.Collections
 {
 	/// <summary>
-	/// Same case-ignoring Path lookup as FileCopyInfoList, but for FolderCopyInfo elements.
+	/// Looks entries up by Path, ignoring case; the item passed is compared through its ToString,
+	/// so a path string matches its entry.
 	/// </summary>
-	public class FolderCopyInfoList : ArrayList
+	public class FileCopyInfoList : TypedList<FileCopyInfo>
 	{
 		#region Methods
 
@@ -14,9 +15,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			bool retvalue = false;
 
-			foreach(FolderCopyInfo fci in this)
+			// Every element must be a FileCopyInfo, or the cast in the loop throws.
+			foreach(FileCopyInfo fci in this)
 			{
-                // A null item or an element with a null Path throws here.
                 if (fci.Path.ToLower() == item.ToString().ToLower())
 				{
 					retvalue = true;
@@ -32,7 +33,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
 			for (int i=0;i<this.Count;i++)
 			{	
-				FolderCopyInfo item = (FolderCopyInfo)this[i];
+				FileCopyInfo item = (FileCopyInfo)this[i];
 				if (item.Path.ToLower() == value.ToString().ToLower())
 				{
 					retvalue = i;
