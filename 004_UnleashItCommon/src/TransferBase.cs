@@ -217,6 +217,24 @@ namespace UnleashIt.Common
 			TraverseForRestore(source, destination);
 		}
 
+		///<summary>Returns the path of a file to deploy relative to the deployment's base folder, with '/' between
+		///its parts, through the included folder that holds the file</summary>
+		protected string RelativePath(FileCopyInfo file)
+		{
+			string filePath = file.Path.Replace('\\', '/');
+			string fileFolder = filePath.Substring(0, filePath.LastIndexOf('/')).ToLower();
+			string relativePath = file.FileName;
+			foreach (FolderCopyInfo folder in FoldersToInclude)
+			{
+				if (folder.Path.Replace('\\', '/').TrimEnd('/').ToLower() == fileFolder)
+				{
+					relativePath = folder.ShortName + "/" + file.FileName;
+					break;
+				}
+			}
+			return string.Join("/", relativePath.Split(new char[] {'\\', '/'}, StringSplitOptions.RemoveEmptyEntries));
+		}
+
 		#region _Mask Methods_
 		///<summary>Method that takes in a file name and checks to see if it matches
 		///any of the file type masks regular expressions</summary>
