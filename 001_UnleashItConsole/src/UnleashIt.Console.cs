@@ -28,8 +28,8 @@ namespace UnleashIt.Console
 		private string m_fileMasks = "";
 		private string m_folderMasks = "";
 		private string m_backupDir = "";
-		private SourceType m_sourceType = SourceType.Unknown;
-		private DestinationType m_deployType = DestinationType.Unknown;
+		private SourceType m_sourceType = SourceType.None;
+		private DestinationType m_deployType = DestinationType.None;
 		
 		#endregion
 		
@@ -88,11 +88,11 @@ namespace UnleashIt.Console
 					} 
 					else if (anArg.ToLower().StartsWith("/s:")) 
 					{ 
-						m_sourceDir = anArg.Substring(3); m_sourceType = SourceType.FileSystem; 
+						m_sourceDir = anArg.Substring(3); m_sourceType = SourceType.Directory; 
 					}
 					else if (anArg.ToLower().StartsWith("/vs:")) 
 					{ 
-						m_vsProject = anArg.Substring(4); m_sourceType = SourceType.VSProject; 
+						m_vsProject = anArg.Substring(4); m_sourceType = SourceType.VisualStudioProject; 
 					}
 					else if (anArg.ToLower().StartsWith("/vsc:")) 
 					{ 
@@ -100,11 +100,11 @@ namespace UnleashIt.Console
 					}
 					else if (anArg.ToLower().StartsWith("/d:")) 
 					{ 
-						m_destDir = anArg.Substring(3); m_deployType = DestinationType.FileSystem; 
+						m_destDir = anArg.Substring(3); m_deployType = DestinationType.Directory; 
 					}
 					else if (anArg.ToLower() == "/f") 
 					{ 
-						m_deployType = DestinationType.FTP; 
+						m_deployType = DestinationType.Ftp; 
 					}
 					else if (anArg.ToLower().StartsWith("/fs:")) 
 					{ 
@@ -168,19 +168,19 @@ namespace UnleashIt.Console
 			
 			// Test arguments
 			
-			if (m_deployType == DestinationType.Unknown) 
+			if (m_deployType == DestinationType.None) 
 			{
 				System.Console.WriteLine("Error: No deployment type specified. Please view the help for more information.");
 				return;
 			}
 			
-			if (m_deployType == DestinationType.FileSystem && m_destDir == "") 
+			if (m_deployType == DestinationType.Directory && m_destDir == "") 
 			{
 				System.Console.WriteLine("Error: Destination Directory not specified. Please view the help for more information.");
 				return;
 			}
 			
-			if (m_deployType == DestinationType.FTP) 
+			if (m_deployType == DestinationType.Ftp) 
 			{
 				if (m_ftpServer == "" || m_ftpUser == "" || m_ftpPassword == "" || m_ftpPort <= 0) 
 				{
@@ -195,19 +195,19 @@ namespace UnleashIt.Console
 				return;
 			}
 			
-			if (m_sourceType == SourceType.Unknown) 
+			if (m_sourceType == SourceType.None) 
 			{
 				System.Console.WriteLine("Error: No source specified. Please view the help for more information.");
 				return;
 			}
 			
-			if (m_sourceDir == "" && m_sourceType == SourceType.FileSystem) 
+			if (m_sourceDir == "" && m_sourceType == SourceType.Directory) 
 			{
 				System.Console.WriteLine("Error: No source directory specified. Please view the help for more information.");
 				return;
 			}
 			
-			if (m_vsProject == "" && m_sourceType == SourceType.VSProject) 
+			if (m_vsProject == "" && m_sourceType == SourceType.VisualStudioProject) 
 			{
 				System.Console.WriteLine("Error: No Visual Studio .NET Project specified. Please view the help for more information.");
 				return;
@@ -331,11 +331,11 @@ namespace UnleashIt.Console
 			
 			switch (m_deployType) 
 			{ 
-				case DestinationType.FileSystem:
+				case DestinationType.Directory:
 					transfer = new FileSystemTransfer(includedFiles, excludedDirs);
 					deployTo = m_destDir;
 					break;
-				case DestinationType.FTP:
+				case DestinationType.Ftp:
 					// The FTP target is described entirely by the profile passed here. That is why
 					// deployTo stays empty for FTP, and the same empty value is what Backup
 					// receives.
@@ -351,25 +351,25 @@ namespace UnleashIt.Console
 			
 			// Prepare the folder transfer
 			
-			if (m_sourceType == SourceType.FileSystem)
+			if (m_sourceType == SourceType.Directory)
 			{
 				// Folders are collected before files, and both happen before any backup or
 				// transfer. A VS project source also needs the configuration name given by /vsc:.
 				transfer.RetrieveFolders(m_sourceDir);
 			} 
-			else if (m_sourceType == SourceType.VSProject)
+			else if (m_sourceType == SourceType.VisualStudioProject)
 			{
 				transfer.RetrieveFolders(m_vsProject, m_vsProjectConfig);
 			}
 			
 			// Prepare the file transfer
 				
-			if (m_sourceType == SourceType.FileSystem) 
+			if (m_sourceType == SourceType.Directory) 
 			{
 				transfer.RetrieveFiles(m_sourceDir);
 				sourceDir = m_sourceDir;
 			}
-			else if (m_sourceType == SourceType.VSProject)  
+			else if (m_sourceType == SourceType.VisualStudioProject)  
 			{
 				transfer.RetrieveFiles(m_vsProject, m_vsProjectConfig);
 				sourceDir = m_vsProject;
@@ -387,7 +387,7 @@ namespace UnleashIt.Console
 			
 			// Do the transfer
 			
-			if (m_sourceType == SourceType.FileSystem) 
+			if (m_sourceType == SourceType.Directory) 
 			{
 				transfer.Transfer(sourceDir, deployTo, m_overwriteOlderFiles, m_copyEmptyDirectories);	
 			}

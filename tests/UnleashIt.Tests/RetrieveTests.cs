@@ -8,7 +8,8 @@ using Xunit;
 
 namespace UnleashIt.Tests
 {
-	public class RetrieveTests : TempFolderTest
+	/// <summary>Folders and a project to deploy, and masks to deploy them with.</summary>
+	public abstract class SiteTest : TempFolderTest
 	{
 		protected static MaskCollection Masks(params string[] masks)
 		{
@@ -51,7 +52,10 @@ namespace UnleashIt.Tests
 		{
 			return files.Cast<FileCopyInfo>().Select(f => f.FileName).OrderBy(n => n).ToArray();
 		}
+	}
 
+	public class RetrieveTests : SiteTest
+	{
 		[Fact]
 		public void DirectoryFoldersAndFilesFollowTheMasks()
 		{

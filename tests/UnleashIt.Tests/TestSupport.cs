@@ -40,3 +40,33 @@ namespace UnleashIt.Tests
 		}
 	}
 }
+
+namespace UnleashIt.Tests
+{
+	/// <summary>Runs the built programs in bin/ as a user runs them: under Mono, with MONO_IOMAP=all.</summary>
+	public static class Programs
+	{
+		public static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin"));
+
+		public static System.Diagnostics.Process Start(string exe, string arguments)
+		{
+			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + arguments)
+				{ UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Bin };
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			info.EnvironmentVariables["XDG_CONFIG_HOME"] = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+			return System.Diagnostics.Process.Start(info);
+		}
+
+		/// <summary>Runs a program to its end and returns what it printed.</summary>
+		public static string Run(string exe, string arguments)
+		{
+			using (System.Diagnostics.Process process = Start(exe, arguments))
+			{
+				System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+				string output = process.StandardOutput.ReadToEnd();
+				Assert.True(process.WaitForExit(120000), exe + " did not end");
+				return output + error.Result;
+			}
+		}
+	}
+}

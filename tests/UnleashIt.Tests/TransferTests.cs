@@ -5,7 +5,7 @@ using Xunit;
 
 namespace UnleashIt.Tests
 {
-	public class TransferTests : RetrieveTests
+	public class TransferTests : SiteTest
 	{
 		private FileSystemTransfer Retrieved(string site, params string[] masks)
 		{
