@@ -1733,7 +1733,7 @@ namespace UnleashIt {
 							break;
 						}
 						
-						case SourceType.Unspecified : {
+						case SourceType.None : {
 							rbSourceDirectory.Checked = true;
 							this.tbSourceDirectory.Enabled = true;
 							this.btnSourceDirectory.Enabled = true;
@@ -1745,7 +1745,7 @@ namespace UnleashIt {
 							break;
 						}
 						
-						case SourceType.VSProjectFile : {
+						case SourceType.VisualStudioProject : {
 							rbSourceDirectory.Checked = false;
 							this.tbSourceDirectory.Enabled = false;
 							this.btnSourceDirectory.Enabled = false;
@@ -1778,7 +1778,7 @@ namespace UnleashIt {
 
 					// A profile with no saved destination is shown as a directory destination.
 					switch (m_config.ActiveProfile.LastUsedDestination) {
-						case DestinationType.Unspecified :
+						case DestinationType.None :
 						case DestinationType.Directory : {
 							rbDestinationDirectory.Checked = true;
 							this.tbDestinationDirectory.Enabled = true;
@@ -1794,7 +1794,7 @@ namespace UnleashIt {
 							break;
 						}
 						
-						case DestinationType.FTP : {
+						case DestinationType.Ftp : {
 							rbDestinationDirectory.Checked = false;
 							this.tbDestinationDirectory.Enabled = false;
 							this.btnDestinationDirectory.Enabled = false;
@@ -1809,7 +1809,7 @@ namespace UnleashIt {
 							break;
 						}	
 						
-						case DestinationType.Zip: {
+						case DestinationType.ZipFile: {
 							rbDestinationDirectory.Checked = false;
 							this.tbDestinationDirectory.Enabled = false;
 							this.btnDestinationDirectory.Enabled = false;
@@ -2146,14 +2146,14 @@ namespace UnleashIt {
 					m_config.ActiveProfile.LastUsedSourceDirectory = tbSourceDirectory.Text;
 				}
 				else if (rbVSProject.Checked) {
-					m_config.ActiveProfile.LastUsedSource = SourceType.VSProjectFile;	
+					m_config.ActiveProfile.LastUsedSource = SourceType.VisualStudioProject;	
 					m_config.ActiveProfile.LastUsedSourceProject = tbVSProject.Text;
 					// If no build config is selected, an empty name is stored. LoadVSConfig then
 					// falls back to "Release".
 					m_config.ActiveProfile.LastUsedSourceConfig = cbVSConfig.SelectedItem != null ? cbVSConfig.SelectedItem.ToString() : "";
 				}
 				else {
-					m_config.ActiveProfile.LastUsedSource = SourceType.Unspecified;
+					m_config.ActiveProfile.LastUsedSource = SourceType.None;
 				}
 
 				//
@@ -2164,7 +2164,7 @@ namespace UnleashIt {
 					m_config.ActiveProfile.LastUsedDestinationDirectory = tbDestinationDirectory.Text;
 				}
 				else if (rbDestinationFTP.Checked) {
-					m_config.ActiveProfile.LastUsedDestination = DestinationType.FTP;
+					m_config.ActiveProfile.LastUsedDestination = DestinationType.Ftp;
 					if (cbDestinationFTP.SelectedItem != null) {
 						m_config.ActiveProfile.LastUsedFtpProfile = ((FtpProfile)cbDestinationFTP.SelectedItem).FtpProfileID;
 					}
@@ -2175,11 +2175,11 @@ namespace UnleashIt {
 					}
 				}
 				else if (rbDestinationZipFile.Checked) {
-					m_config.ActiveProfile.LastUsedDestination = DestinationType.Zip;
+					m_config.ActiveProfile.LastUsedDestination = DestinationType.ZipFile;
 					m_config.ActiveProfile.LastUsedZipFileName = tbDestinationZipFile.Text;
 				}
 				else {
-					m_config.ActiveProfile.LastUsedDestination = DestinationType.Unspecified;
+					m_config.ActiveProfile.LastUsedDestination = DestinationType.None;
 				}
 
 				//
@@ -2214,8 +2214,8 @@ namespace UnleashIt {
 				// are added below.
 				MaskCollection fileMasks = new MaskCollection(clbFileMasks.Items.Count);
 				MaskCollection folderMasks = new MaskCollection(clbFolderMasks.Items.Count);
-				SourceType sourceType = SourceType.Unspecified;
-				DestinationType destType = DestinationType.Unspecified;
+				SourceType sourceType = SourceType.None;
+				DestinationType destType = DestinationType.None;
 							
 				if (tabCtrlDeployment.SelectedTab == tabSingle) {
 					// Each check runs only for the radio option it belongs to, so empty fields for
@@ -2294,7 +2294,7 @@ namespace UnleashIt {
 						sourceType = SourceType.Directory;
 					}
 					else if (rbVSProject.Checked) {
-						sourceType = SourceType.VSProjectFile;
+						sourceType = SourceType.VisualStudioProject;
 					}
 					else
 						return;
@@ -2309,11 +2309,11 @@ namespace UnleashIt {
 					}
 					else if (rbDestinationFTP.Checked) {
 						m_transfer = new FtpTransfer(fileMasks, folderMasks, (FtpProfile)cbDestinationFTP.SelectedItem);						
-						destType = DestinationType.FTP;
+						destType = DestinationType.Ftp;
 					}
 					else if (rbDestinationZipFile.Checked) {
 						m_transfer = new ZipTransfer(fileMasks, folderMasks);
-						destType = DestinationType.Zip;
+						destType = DestinationType.ZipFile;
 					}
 					else
 						return;
@@ -2364,7 +2364,7 @@ namespace UnleashIt {
 				if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Directory) {
 					m_transfer = new FileSystemTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks);
 				}
-				else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.FTP) {
+				else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Ftp) {
 					FtpProfile ftpProfile = null;
 
 					foreach (FtpProfile fp in m_config.ActiveProfile.FtpProfiles) {
@@ -2375,7 +2375,7 @@ namespace UnleashIt {
 					}
 					m_transfer = new FtpTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks, ftpProfile);
 				}
-				else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip) {
+				else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile) {
 					m_transfer = new ZipTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks);
 				}
 				else {
@@ -2486,7 +2486,7 @@ namespace UnleashIt {
 					// why Deploy_Click calls SaveProfile before it starts this thread.
 					m_transfer.RetrieveFolders(m_config.ActiveProfile.LastUsedSourceDirectory);
 				}
-				else if (sourceType == SourceType.VSProjectFile) {
+				else if (sourceType == SourceType.VisualStudioProject) {
 					m_transfer.RetrieveFolders(m_config.ActiveProfile.LastUsedSourceProject, m_config.ActiveProfile.LastUsedSourceConfig);
 				}
 
@@ -2513,7 +2513,7 @@ namespace UnleashIt {
 					m_transfer.RetrieveFiles(m_config.ActiveProfile.LastUsedSourceDirectory);
 					sourcePath = m_config.ActiveProfile.LastUsedSourceDirectory;
 				}
-				else if (sourceType == SourceType.VSProjectFile) {
+				else if (sourceType == SourceType.VisualStudioProject) {
 					m_transfer.RetrieveFiles(m_config.ActiveProfile.LastUsedSourceProject, m_config.ActiveProfile.LastUsedSourceConfig);
 					sourcePath = m_config.ActiveProfile.LastUsedSourceProject;
 				}
@@ -2537,19 +2537,19 @@ namespace UnleashIt {
 				if (destType == DestinationType.Directory) {
 					destinationPath = m_config.ActiveProfile.LastUsedDestinationDirectory;
 				}
-				else if (destType == DestinationType.FTP) {
+				else if (destType == DestinationType.Ftp) {
 					// For FTP the target comes from the FtpProfile passed to FtpTransfer, so the
 					// path stays empty.
 					destinationPath = "";
 				}
-				else if (destType == DestinationType.Zip) {
+				else if (destType == DestinationType.ZipFile) {
 					destinationPath = m_config.ActiveProfile.LastUsedZipFileName;
 				}
 
 				//
 				//	Backup files before deployment if needed
 				//
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip) {
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile) {
 					infoText = new InformationTextDelegate(SetInformationMessage);
 					Invoke(infoText, new object[] {"Backing up files..."});
 					
@@ -2646,7 +2646,7 @@ namespace UnleashIt {
 			//
 			//	Remove backup files
 			//
-			if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip) {
+			if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile) {
 				Trace.WriteLine("");
 				Trace.WriteLine("------ Removing backed up files ------");
 				Trace.WriteLine("");
@@ -2777,7 +2777,7 @@ namespace UnleashIt {
 
 			// For zip destinations the deploy buttons are disabled while the run is active and
 			// enabled again after it. Otherwise they stay live so they can act as Cancel.
-			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip) {
+			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile) {
 				m_toolsDeploy.IsEnabled = enabled;
 				btnDeploy.Enabled = enabled;
 				btnDeployMultiple.Enabled = enabled;
@@ -2860,10 +2860,10 @@ namespace UnleashIt {
 			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Directory) {
 				destinationPath = m_config.ActiveProfile.LastUsedDestinationDirectory;
 			}
-			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.FTP) {
+			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Ftp) {
 				destinationPath = "";
 			}
-			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip) {
+			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile) {
 				destinationPath = m_config.ActiveProfile.LastUsedZipFileName;
 			}
 
@@ -2886,7 +2886,7 @@ namespace UnleashIt {
 				// The copied count is taken before the restore runs. The cancel message without
 				// backups reports how many files were written before the cancel.
 				numOfFiles = m_transfer.CopiedFiles.Count;
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip) {
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile) {
 					InformationTextDelegate infoText = new InformationTextDelegate(SetInformationMessage);
 					Invoke(infoText, new object[] {"Restoring backed up files..."});
 
@@ -2927,7 +2927,7 @@ namespace UnleashIt {
 				//
 				//	Remove backup files
 				//
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip) {
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile) {
 					Trace.WriteLine("");
 					Trace.WriteLine("------ Removing backed up files ------");
 					Trace.WriteLine("");
@@ -2948,7 +2948,7 @@ namespace UnleashIt {
 				string endMessage = "";
 				// The cancel message depends on whether backups existed to restore. A zip
 				// destination is never restored.
-				if (m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip) {
+				if (m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile) {
 					if (m_transfer.FailedFiles.Count > 0 && m_config.ActiveProfile.BackupFiles) {
 						endMessage = "Cancelled by user, but " + m_transfer.FailedFiles.Count.ToString() + " file(s) were not restored. Please view the exception report for more information.";
 					}
@@ -3033,7 +3033,7 @@ namespace UnleashIt {
 						if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Directory) {
 							m_transfer = new FileSystemTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks);
 						}
-						else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.FTP) {
+						else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Ftp) {
 							FtpProfile ftpProfile = null;
 
 							foreach (FtpProfile fp in m_config.ActiveProfile.FtpProfiles) {
@@ -3044,7 +3044,7 @@ namespace UnleashIt {
 							}
 							m_transfer = new FtpTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks, ftpProfile);
 						}
-						else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip) {
+						else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile) {
 							m_transfer = new ZipTransfer(m_config.ActiveProfile.FileMasks, m_config.ActiveProfile.FoldersToExcludeMasks);
 						}
 						else {
