@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace UnleashIt.Tests
+{
+	/// <summary>
+	/// Drives the GUI's forms in this process, as a user would: one UI thread (under Xvfb) runs the
+	/// message loop for every test; the test thread reads and sets controls through Invoke and
+	/// answers the dialogs and message boxes that the program opens.
+	/// </summary>
+	public static class Gui
+	{
+		private static Control s_pump;
+
+		static Gui()
+		{
+			// The UI thread must not touch this class's statics while this constructor runs.
+			ManualResetEvent ready = new ManualResetEvent(false);
+			Control pump = null;
+			Thread ui = new Thread(delegate ()
+			{
+				pump = new Control();
+				pump.CreateControl();
+				ready.Set();
+				Application.Run();
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			ready.WaitOne();
+			s_pump = pump;
+		}
+
+		/// <summary>Runs code on the UI thread and returns its result.</summary>
+		public static T Ui<T>(Func<T> func)
+		{
+			return (T)s_pump.Invoke(func);
+		}
+
+		public static void Ui(Action action)
+		{
+			s_pump.Invoke(action);
+		}
+
+		/// <summary>Starts code on the UI thread without waiting for it (it may open a modal dialog).</summary>
+		public static void Post(Action action)
+		{
+			s_pump.BeginInvoke(action);
+		}
+
+		/// <summary>Creates and shows a form on the UI thread.</summary>
+		public static T Show<T>(Func<T> create) where T : Form
+		{
+			return Ui(delegate { T form = create(); form.Show(); return form; });
+		}
+
+		public static object Field(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		}
+
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)Field(owner, name);
+		}
+
+		/// <summary>Waits for a condition, checked on the UI thread.</summary>
+		public static void WaitFor(Func<bool> condition, string what, int seconds = 60)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (!Ui(condition))
+			{
+				Assert.True(DateTime.Now < end, "Timed out waiting for " + what);
+				Thread.Sleep(100);
+			}
+		}
+
+		/// <summary>Waits for an open form of type T (a dialog the program opened) and returns it.</summary>
+		public static T WaitForForm<T>() where T : Form
+		{
+			T found = null;
+			WaitFor(delegate { found = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible); return found != null; }, typeof(T).Name);
+			return found;
+		}
+
+		/// <summary>Waits for a message box, answers it and returns its text.</summary>
+		public static string Answer(DialogResult answer = DialogResult.OK)
+		{
+			Form box = null;
+			WaitFor(delegate { box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible); return box != null; }, "a message box");
+			return Ui(delegate
+			{
+				string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+				box.DialogResult = answer;
+				return text;
+			});
+		}
+
+		/// <summary>Closes the form with a result, from the UI thread.</summary>
+		public static void Close(Form form, DialogResult result)
+		{
+			Ui(delegate { form.DialogResult = result; form.Close(); });
+		}
+
+		public static void Click(object owner, string button)
+		{
+			Post(delegate { Field<Button>(owner, button).PerformClick(); });
+		}
+	}
+}
