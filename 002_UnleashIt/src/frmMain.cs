@@ -2871,7 +2871,7 @@ namespace UnleashIt {
 				// Polls every 500 ms until the deploy thread has aborted, stopped or never
 				// started. The restore must not touch the destination while the deploy thread may
 				// still be writing to it.
-				while (m_deployThread.ThreadState != System.Threading.ThreadState.Aborted && m_deployThread.ThreadState != System.Threading.ThreadState.AbortRequested && m_deployThread.ThreadState != System.Threading.ThreadState.Stopped && m_deployThread.ThreadState != System.Threading.ThreadState.Unstarted) {
+				while ((m_deployThread.ThreadState & (System.Threading.ThreadState.Aborted | System.Threading.ThreadState.AbortRequested | System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Unstarted)) == 0) {
 					Thread.Sleep(500);
 				}
 				

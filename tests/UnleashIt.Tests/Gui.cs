@@ -58,9 +58,16 @@ namespace UnleashIt.Tests
 			return Ui(delegate { T form = create(); form.Show(); return form; });
 		}
 
+		/// <summary>A field of the object, declared by its class or a base class.</summary>
 		public static object Field(object owner, string name)
 		{
-			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+			for (Type type = owner.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (field != null)
+					return field.GetValue(owner);
+			}
+			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 
 		public static T Field<T>(object owner, string name)

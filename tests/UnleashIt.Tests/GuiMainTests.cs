@@ -46,6 +46,31 @@ namespace UnleashIt.Tests
 			Gui.WaitFor(() => Gui.Field<StatusBar>(m_main, "sbInformation").Text.StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
 		}
 
+		/// <summary>Clicks a menu item of the main menu bar, by the texts of its path.</summary>
+		private void Menu(params string[] path)
+		{
+			Gui.Post(delegate
+			{
+				ToolStripItemCollection items = ((Control)Gui.Field(m_main, "m_cmdBarMngr")).Controls.OfType<MenuStrip>().Single().Items;
+				ToolStripMenuItem item = null;
+				foreach (string text in path)
+				{
+					item = items.OfType<ToolStripMenuItem>().First(i => i.Text.Replace("&", "") == text);
+					items = item.DropDownItems;
+				}
+				item.PerformClick();
+			});
+		}
+
+		/// <summary>Saves the Quick Deploy Profile with an FTP profile and the given last-used destination before the GUI starts.</summary>
+		private Config SaveProfileSettings(Action<Profile> change)
+		{
+			Config config = new Config();
+			change(config.Profiles[0]);
+			config.Save();
+			return config;
+		}
+
 		[Fact]
 		public void StartShowsTheMenusToolbarAndTheQuickDeployProfile()
 		{
@@ -73,6 +98,196 @@ namespace UnleashIt.Tests
 			Assert.Equal("Finished deployment", Status());
 			Assert.True(File.Exists(Path.Combine(Root, "dest", "images", "logo.gif")));
 			Assert.False(File.Exists(Path.Combine(Root, "dest", "Default.aspx.cs")));
+		}
+
+		[Fact]
+		public void ProjectToDirectoryDeploysTheConfigsOutput()
+		{
+			string project = MakeProject();
+			Start();
+			Check("rbVSProject");
+			Set("tbVSProject", project);
+			Gui.WaitFor(() => Gui.Field<ComboBox>(m_main, "cbVSConfig").Text == "Release", "the project's configs");
+			Check("rbDestinationDirectory");
+			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
+
+			Deploy();
+
+			Assert.True(File.Exists(Path.Combine(Root, "dest", "bin", "Web.dll")));
+			Assert.True(File.Exists(Path.Combine(Root, "dest", "Default.aspx")));
+		}
+
+		[Fact]
+		public void DeployToAnFtpProfile()
+		{
+			string site = MakeSite();
+			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
+			{
+				SaveProfileSettings(p => p.FtpProfiles.Add(new FtpProfile("Local", "127.0.0.1", FtpServer.User, FtpServer.Password, "/www", server.Port, true)));
+				Start();
+				Set("tbSourceDirectory", site);
+				Check("rbDestinationFTP");
+				Gui.Ui(() => Gui.Field<ComboBox>(m_main, "cbDestinationFTP").SelectedIndex = 0);
+
+				Deploy();
+
+				Assert.Equal("Finished deployment", Status());
+				Assert.True(File.Exists(Path.Combine(server.Folder, "www", "images", "logo.gif")));
+			}
+		}
+
+		[Fact]
+		public void F5DeploysToAZipFile()
+		{
+			string site = MakeSite();
+			Start();
+			Set("tbSourceDirectory", site);
+			Check("rbDestinationZipFile");
+			Set("tbDestinationZipFile", Path.Combine(Root, "site.zip"));
+
+			Gui.Post(delegate
+			{
+				Message key = Message.Create(m_main.Handle, 0x100, (IntPtr)Keys.F5, IntPtr.Zero);
+				typeof(Form).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(m_main, new object[] { key, Keys.F5 });
+			});
+			Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+
+			using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(Root, "site.zip")))
+				Assert.Equal(2, (int)zip.Count);
+		}
+
+		[Fact]
+		public void AnEmptyOrInvalidFieldIsReported()
+		{
+			Start();
+			Set("tbSourceDirectory", "");
+			Gui.Click(m_main, "btnDeploy");
+			Assert.Equal("Please select a source directory.", Gui.Answer());
+
+			Set("tbSourceDirectory", Path.Combine(Root, "missing"));
+			Gui.Click(m_main, "btnDeploy");
+			Assert.Equal("Please select a valid source directory.", Gui.Answer());
+
+			Set("tbSourceDirectory", Root);
+			Check("rbDestinationZipFile");
+			Set("tbDestinationZipFile", "");
+			Gui.Click(m_main, "btnDeploy");
+			Assert.Equal("Please select a zip file.", Gui.Answer());
+		}
+
+		private string Script(string name, string body)
+		{
+			string path = Write(name, "#!/bin/sh\n" + body + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
+			return path;
+		}
+
+		[Fact]
+		public void LoggingAndThePreAndPostDeployCommandsRunWithTheDeploy()
+		{
+			string site = MakeSite();
+			string pre = Script("pre.sh", "echo pre > \"" + Root + "/pre.txt\"");
+			string post = Script("post.sh", "ls \"" + Root + "/dest\" > \"" + Root + "/post.txt\"");
+			SaveProfileSettings(p => { p.EnableLogging = true; p.LogFile = Path.Combine(Root, "deploy.log"); p.PreDeployCommand = pre; p.PostDeployCommand = post; });
+			Start();
+			Set("tbSourceDirectory", site);
+			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
+
+			Deploy();
+
+			Assert.True(File.Exists(Path.Combine(Root, "pre.txt")));
+			Assert.Contains("Default.aspx", File.ReadAllText(Path.Combine(Root, "post.txt")));
+			Assert.Contains("Unleash It Deployment", File.ReadAllText(Path.Combine(Root, "deploy.log")));
+			Assert.Equal(2, Gui.Ui(() => Gui.Field<ProgressBar>(m_main, "m_progress").Maximum));
+		}
+
+		[Fact]
+		public void CancelDuringADeployRestoresTheBackup()
+		{
+			string site = MakeSite();
+			for (int i = 0; i < 2000; i++)
+				Write("site/many/page" + i + ".aspx", "page");
+			Write("dest/Default.aspx", "live");
+			SaveProfileSettings(p => { p.BackupFiles = true; p.BackupFilesToTemporary = true; p.OverwriteTarget = false; });
+			Start();
+			Set("tbSourceDirectory", site);
+			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
+			Gui.Click(m_main, "btnDeploy");
+			Gui.WaitFor(() => Gui.Field<TransferBase>(m_main, "m_transfer").CopiedFiles.Count > 0, "the first copied file");
+
+			Gui.Click(m_main, "btnDeploy");
+
+			Gui.WaitFor(() => Status().StartsWith("Cancelled by user"), "the restore");
+			Assert.Equal("Cancelled by user, and all files were restored.", Status());
+			Assert.Equal("live", File.ReadAllText(Path.Combine(Root, "dest", "Default.aspx")));
+			Assert.True(Directory.GetFiles(Path.Combine(Root, "dest"), "*", SearchOption.AllDirectories).Length < 3);
+		}
+
+		[Fact]
+		public void SaveKeepsTheLastUsedPathsAndProfilesSwitchFromTheMenuAndTheCombo()
+		{
+			Config config = new Config();
+			config.Profiles.Add(new Profile("Other", false, false, false, false, false, "", true, false, false, false, false, "", "", "", "", ""));
+			config.Save();
+			Start();
+			Set("tbSourceDirectory", "/srv/site");
+			Set("tbDestinationDirectory", "/srv/live");
+			Gui.Click(m_main, "btnSave");
+			Gui.WaitFor(() => !Gui.Field<Button>(m_main, "btnSave").Enabled, "the save");
+			Assert.Equal("/srv/site", new Config().Profiles[new Config().Profiles.IndexOf("Quick Deploy Profile")].LastUsedSourceDirectory);
+
+			Menu("File", "Profiles", "Other");
+			Gui.WaitFor(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text == "Other", "the switch from the menu");
+			Assert.Equal("", Gui.Ui(() => Gui.Field<TextBox>(m_main, "tbSourceDirectory").Text));
+
+			Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").SelectedIndex = Gui.Field<ComboBox>(m_main, "m_cbProfiles").FindStringExact("Quick Deploy Profile"));
+			Gui.WaitFor(() => Gui.Field<TextBox>(m_main, "tbSourceDirectory").Text == "/srv/site", "the switch from the combo");
+			Assert.Equal("Quick Deploy Profile", new Config().ActiveProfile.ProfileName);
+		}
+
+		[Fact]
+		public void SaveProfilesAsThenLoadProfiles()
+		{
+			string file = Path.Combine(Root, "mine.uiprofiles");
+			SaveProfileSettings(p => p.LastUsedSourceDirectory = "/srv/saved");
+			Start();
+
+			Menu("File", "Save Profiles As...");
+			SaveFileDialogAnswer(file);
+			Gui.WaitFor(() => File.Exists(file), "the saved profiles");
+
+			SaveProfileSettings(p => p.LastUsedSourceDirectory = "/srv/changed");
+			Menu("File", "Load Profiles...");
+			SaveFileDialogAnswer(file);
+			Assert.StartsWith("By loading this configuration file", Gui.Answer(DialogResult.Yes));
+
+			Gui.WaitFor(() => new Config().Profiles[0].LastUsedSourceDirectory == "/srv/saved", "the loaded profiles");
+		}
+
+		/// <summary>Types a file name into the open or save file dialog of the main window and clicks its button.</summary>
+		private void SaveFileDialogAnswer(string file)
+		{
+			Form dialog = null;
+			Gui.WaitFor(() => (dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != m_main && f.Visible && f.GetType().Name != "frmSplashScreen")) != null, "the file dialog");
+			Gui.Ui(delegate
+			{
+				FileDialog fileDialog = (FileDialog)Gui.Field(m_main, dialog.Text.StartsWith("Save") ? "sfd" : "ofd");
+				Gui.Field<ComboBox>(fileDialog, "fileNameComboBox").Text = file;
+				Gui.Field<Button>(fileDialog, "openSaveButton").PerformClick();
+			});
+		}
+
+		[Fact]
+		public void CheckForUpdateCannotCheckAndAboutShowsTheVersion()
+		{
+			Start();
+			Menu("Help", "Check for Update");
+			Assert.Equal("Unable to check if a new version exists.", Gui.Answer());
+
+			Menu("Help", "About Unleash It");
+			frmAbout about = Gui.WaitForForm<frmAbout>();
+			Assert.Equal("Unleash It, Version " + Config.ApplicationVersion, Gui.Ui(() => Gui.Field<Label>(about, "lblVersion").Text));
+			Gui.Close(about, DialogResult.Cancel);
 		}
 	}
 }

@@ -1180,7 +1180,7 @@ namespace UnleashIt.AddIn.Gui
 			try
 			{
 				//Wait until the main thread has stopped
-				while (!(m_deployThread.ThreadState == System.Threading.ThreadState.Stopped || m_deployThread.ThreadState == System.Threading.ThreadState.Aborted || m_deployThread.ThreadState == System.Threading.ThreadState.Unstarted || m_deployThread.ThreadState == System.Threading.ThreadState.AbortRequested))
+				while ((m_deployThread.ThreadState & (System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Aborted | System.Threading.ThreadState.Unstarted | System.Threading.ThreadState.AbortRequested)) == 0)
 				{
 					Thread.Sleep(500);
 				}
