@@ -113,6 +113,16 @@ namespace UnleashIt.Tests
 			Ui(delegate { form.DialogResult = result; form.Close(); });
 		}
 
+		/// <summary>Closes every form the program left open.</summary>
+		public static void CloseAll()
+		{
+			Ui(delegate
+			{
+				foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+					form.Dispose();
+			});
+		}
+
 		public static void Click(object owner, string button)
 		{
 			Post(delegate { Field<Button>(owner, button).PerformClick(); });

@@ -21,6 +21,7 @@ namespace UnleashIt.Tests
 		{
 			if (m_main != null)
 				Gui.Ui(() => m_main.Dispose());
+			Gui.CloseAll();
 			base.Dispose();
 		}
 
@@ -256,7 +257,9 @@ namespace UnleashIt.Tests
 			SaveFileDialogAnswer(file);
 			Gui.WaitFor(() => File.Exists(file), "the saved profiles");
 
-			SaveProfileSettings(p => p.LastUsedSourceDirectory = "/srv/changed");
+			Set("tbSourceDirectory", "/srv/changed");
+			Gui.Click(m_main, "btnSave");
+			Gui.WaitFor(() => new Config().Profiles[0].LastUsedSourceDirectory == "/srv/changed", "the changed profile");
 			Menu("File", "Load Profiles...");
 			SaveFileDialogAnswer(file);
 			Assert.StartsWith("By loading this configuration file", Gui.Answer(DialogResult.Yes));
@@ -288,6 +291,107 @@ namespace UnleashIt.Tests
 			frmAbout about = Gui.WaitForForm<frmAbout>();
 			Assert.Equal("Unleash It, Version " + Config.ApplicationVersion, Gui.Ui(() => Gui.Field<Label>(about, "lblVersion").Text));
 			Gui.Close(about, DialogResult.Cancel);
+		}
+
+		/// <summary>Saves a profile ready to deploy site/ to the folder named, with the site's masks.</summary>
+		private Profile ReadyProfile(Config config, string name, string destination)
+		{
+			Profile profile = new Profile(name, false, false, false, false, false, "", true, false, false, false, false, "", "", "", "", "");
+			profile.LastUsedSourceDirectory = Path.Combine(Root, "site");
+			profile.LastUsedDestinationDirectory = Path.Combine(Root, destination);
+			profile.FileMasks.Add(new Mask("*.aspx", true));
+			profile.FoldersToExcludeMasks.Add(new Mask("_vti_*", true));
+			config.Profiles.Add(profile);
+			return profile;
+		}
+
+		[Fact]
+		public void AMultipleProfileDeploysEachOfItsProfiles()
+		{
+			MakeSite();
+			Config config = new Config();
+			ReadyProfile(config, "First", "one");
+			ReadyProfile(config, "Second", "two");
+			config.Save();
+			Start();
+			Menu("View", "Multiple Profile Deployment");
+			Gui.Click(m_main, "btnAdd");
+			frmNameMultipleProfile name = Gui.WaitForForm<frmNameMultipleProfile>();
+			Gui.Ui(() => Gui.Field<TextBox>(name, "tbName").Text = "Both");
+			Gui.Click(name, "btnOK");
+			Gui.WaitFor(() => Gui.Field<ComboBox>(m_main, "ddlMultipleProfiles").Items.Count == 1, "the new multiple profile");
+			Gui.Ui(() => Gui.Field<ComboBox>(m_main, "ddlMultipleProfiles").SelectedIndex = 0);
+			Gui.Ui(delegate
+			{
+				ListBox canBeDeployed = Gui.Field<ListBox>(m_main, "lbCanBeDeployed");
+				canBeDeployed.SelectedIndices.Add(canBeDeployed.FindStringExact("First"));
+				canBeDeployed.SelectedIndices.Add(canBeDeployed.FindStringExact("Second"));
+			});
+			Gui.Click(m_main, "btnMoveLeft");
+			Gui.WaitFor(() => Gui.Field<ListBox>(m_main, "lbToBeDeployed").Items.Count == 2, "the chosen profiles");
+
+			Gui.Click(m_main, "btnDeployMultiple");
+			Gui.WaitFor(() => Gui.Field<System.Threading.Thread>(m_main, "m_deployThread") != null && !Gui.Field<System.Threading.Thread>(m_main, "m_deployThread").IsAlive, "the multiple deployment");
+
+			Assert.True(File.Exists(Path.Combine(Root, "one", "Default.aspx")));
+			Assert.True(File.Exists(Path.Combine(Root, "two", "Default.aspx")));
+			Assert.Equal(2, new Config().MultipleProfiles[0].SelectedProfiles.Count);
+		}
+
+		[Fact]
+		public void TheTrayMenuDeploysAProfile()
+		{
+			MakeSite();
+			Config config = new Config();
+			ReadyProfile(config, "Site", "tray");
+			config.Save();
+			Start();
+
+			Gui.Post(() => Gui.Field<MenuItem>(m_main, "mnuDeploy").MenuItems.Cast<MenuItem>().First(i => i.Text == "Site").PerformClick());
+			Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+
+			Assert.True(File.Exists(Path.Combine(Root, "tray", "Default.aspx")));
+			Assert.Equal("Site", Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text));
+		}
+
+		/// <summary>Puts a copy of this assembly, with its RecordingPlugin, into the Plugins folder beside the program.</summary>
+		private string InstallRecordingPlugin(string cancelAt)
+		{
+			string plugins = Path.Combine(Application.StartupPath, "Plugins");
+			Directory.CreateDirectory(plugins);
+			File.Copy(typeof(RecordingPlugin).Assembly.Location, Path.Combine(plugins, "RecordingPlugin.dll"), true);
+			string log = Path.Combine(Root, "plugin.log");
+			Environment.SetEnvironmentVariable("UNLEASHIT_TEST_PLUGIN_LOG", log);
+			Environment.SetEnvironmentVariable("UNLEASHIT_TEST_PLUGIN_CANCEL", cancelAt);
+			return log;
+		}
+
+		[Fact]
+		public void APluginIsCalledAtItsFourPointsAndCancelsByReturningTrue()
+		{
+			MakeSite();
+			Config config = new Config();
+			ReadyProfile(config, "Site", "dest").ActivePlugins.Add(RecordingPlugin.PluginID);
+			config.EnablePlugins = true;
+			config.SetActiveProfile(config.Profiles[config.Profiles.IndexOf("Site")]);
+			string log = InstallRecordingPlugin(null);
+			try
+			{
+				Start();
+				Deploy();
+				Assert.Equal(new[] { "Start Site", "Pre 1", "File Default.aspx", "Post 1" }, File.ReadAllLines(log));
+
+				File.Delete(log);
+				Directory.Delete(Path.Combine(Root, "dest"), true);
+				Environment.SetEnvironmentVariable("UNLEASHIT_TEST_PLUGIN_CANCEL", "Pre");
+				Gui.Click(m_main, "btnDeploy");
+				Gui.WaitFor(() => Status().StartsWith("Cancelled by user") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the cancelled deployment");
+				Assert.False(File.Exists(Path.Combine(Root, "dest", "Default.aspx")));
+			}
+			finally
+			{
+				Directory.Delete(Path.Combine(Application.StartupPath, "Plugins"), true);
+			}
 		}
 	}
 }
