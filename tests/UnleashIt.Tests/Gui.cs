@@ -76,7 +76,7 @@ namespace UnleashIt.Tests
 		}
 
 		/// <summary>Waits for a condition, checked on the UI thread.</summary>
-		public static void WaitFor(Func<bool> condition, string what, int seconds = 60)
+		public static void WaitFor(Func<bool> condition, string what, int seconds = 30)
 		{
 			DateTime end = DateTime.Now.AddSeconds(seconds);
 			while (!Ui(condition))
@@ -84,6 +84,8 @@ namespace UnleashIt.Tests
 				Assert.True(DateTime.Now < end, "Timed out waiting for " + what);
 				Thread.Sleep(100);
 			}
+			// lets the handler that was running finish before the test goes on
+			Ui(() => true);
 		}
 
 		/// <summary>Waits for an open form of type T (a dialog the program opened) and returns it.</summary>

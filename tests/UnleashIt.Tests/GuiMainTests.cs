@@ -7,11 +7,12 @@ using Xunit;
 
 namespace UnleashIt.Tests
 {
-	public class GuiMainTests : SiteTest
+	/// <summary>Starts the main window and works its controls and menus.</summary>
+	public abstract class GuiTest : SiteTest
 	{
-		private frmMain m_main;
+		protected frmMain m_main;
 
-		private frmMain Start()
+		protected frmMain Start()
 		{
 			m_main = Gui.Show(() => new frmMain());
 			return m_main;
@@ -25,30 +26,30 @@ namespace UnleashIt.Tests
 			base.Dispose();
 		}
 
-		private string Status()
+		protected string Status()
 		{
 			return Gui.Ui(() => Gui.Field<StatusBar>(m_main, "sbInformation").Text);
 		}
 
-		private void Set(string field, string text)
+		protected void Set(string field, string text)
 		{
 			Gui.Ui(() => Gui.Field<Control>(m_main, field).Text = text);
 		}
 
-		private void Check(string radio)
+		protected void Check(string radio)
 		{
 			Gui.Ui(() => Gui.Field<RadioButton>(m_main, radio).Checked = true);
 		}
 
 		/// <summary>Clicks Deploy and waits for the deployment to end.</summary>
-		private void Deploy()
+		protected void Deploy()
 		{
 			Gui.Click(m_main, "btnDeploy");
 			Gui.WaitFor(() => Gui.Field<StatusBar>(m_main, "sbInformation").Text.StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
 		}
 
 		/// <summary>Clicks a menu item of the main menu bar, by the texts of its path.</summary>
-		private void Menu(params string[] path)
+		protected void Menu(params string[] path)
 		{
 			Gui.Post(delegate
 			{
@@ -64,7 +65,7 @@ namespace UnleashIt.Tests
 		}
 
 		/// <summary>Saves the Quick Deploy Profile with an FTP profile and the given last-used destination before the GUI starts.</summary>
-		private Config SaveProfileSettings(Action<Profile> change)
+		protected Config SaveProfileSettings(Action<Profile> change)
 		{
 			Config config = new Config();
 			change(config.Profiles[0]);
@@ -72,6 +73,45 @@ namespace UnleashIt.Tests
 			return config;
 		}
 
+		/// <summary>Saves a profile ready to deploy site/ to the folder named, with the site's masks.</summary>
+		protected Profile ReadyProfile(Config config, string name, string destination)
+		{
+			Profile profile = new Profile(name, false, false, false, false, false, "", true, false, false, false, false, "", "", "", "", "");
+			profile.LastUsedSourceDirectory = Path.Combine(Root, "site");
+			profile.LastUsedDestinationDirectory = Path.Combine(Root, destination);
+			profile.FileMasks.Add(new Mask("*.aspx", true));
+			profile.FoldersToExcludeMasks.Add(new Mask("_vti_*", true));
+			config.Profiles.Add(profile);
+			return profile;
+		}
+
+		/// <summary>The settings as the GUI saved them, read again when a write of the GUI's is under way.</summary>
+		protected static Config Saved()
+		{
+			for (int i = 0; ; i++)
+			{
+				try
+				{
+					return new Config();
+				}
+				catch (System.Xml.XmlException) when (i < 20)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
+			}
+		}
+
+		/// <summary>Writes an executable shell script under Root.</summary>
+		protected string Script(string name, string body)
+		{
+			string path = Write(name, "#!/bin/sh\n" + body + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
+			return path;
+		}
+	}
+
+	public class GuiMainTests : GuiTest
+	{
 		[Fact]
 		public void StartShowsTheMenusToolbarAndTheQuickDeployProfile()
 		{
@@ -176,13 +216,6 @@ namespace UnleashIt.Tests
 			Assert.Equal("Please select a zip file.", Gui.Answer());
 		}
 
-		private string Script(string name, string body)
-		{
-			string path = Write(name, "#!/bin/sh\n" + body + "\n");
-			System.Diagnostics.Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
-			return path;
-		}
-
 		[Fact]
 		public void LoggingAndThePreAndPostDeployCommandsRunWithTheDeploy()
 		{
@@ -235,7 +268,7 @@ namespace UnleashIt.Tests
 			Set("tbDestinationDirectory", "/srv/live");
 			Gui.Click(m_main, "btnSave");
 			Gui.WaitFor(() => !Gui.Field<Button>(m_main, "btnSave").Enabled, "the save");
-			Assert.Equal("/srv/site", new Config().Profiles[new Config().Profiles.IndexOf("Quick Deploy Profile")].LastUsedSourceDirectory);
+			Assert.Equal("/srv/site", Saved().Profiles[Saved().Profiles.IndexOf("Quick Deploy Profile")].LastUsedSourceDirectory);
 
 			Menu("File", "Profiles", "Other");
 			Gui.WaitFor(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text == "Other", "the switch from the menu");
@@ -243,7 +276,7 @@ namespace UnleashIt.Tests
 
 			Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").SelectedIndex = Gui.Field<ComboBox>(m_main, "m_cbProfiles").FindStringExact("Quick Deploy Profile"));
 			Gui.WaitFor(() => Gui.Field<TextBox>(m_main, "tbSourceDirectory").Text == "/srv/site", "the switch from the combo");
-			Assert.Equal("Quick Deploy Profile", new Config().ActiveProfile.ProfileName);
+			Assert.Equal("Quick Deploy Profile", Saved().ActiveProfile.ProfileName);
 		}
 
 		[Fact]
@@ -259,12 +292,12 @@ namespace UnleashIt.Tests
 
 			Set("tbSourceDirectory", "/srv/changed");
 			Gui.Click(m_main, "btnSave");
-			Gui.WaitFor(() => new Config().Profiles[0].LastUsedSourceDirectory == "/srv/changed", "the changed profile");
+			Gui.WaitFor(() => Saved().Profiles[0].LastUsedSourceDirectory == "/srv/changed", "the changed profile");
 			Menu("File", "Load Profiles...");
 			SaveFileDialogAnswer(file);
 			Assert.StartsWith("By loading this configuration file", Gui.Answer(DialogResult.Yes));
 
-			Gui.WaitFor(() => new Config().Profiles[0].LastUsedSourceDirectory == "/srv/saved", "the loaded profiles");
+			Gui.WaitFor(() => Saved().Profiles[0].LastUsedSourceDirectory == "/srv/saved", "the loaded profiles");
 		}
 
 		/// <summary>Types a file name into the open or save file dialog of the main window and clicks its button.</summary>
@@ -291,18 +324,6 @@ namespace UnleashIt.Tests
 			frmAbout about = Gui.WaitForForm<frmAbout>();
 			Assert.Equal("Unleash It, Version " + Config.ApplicationVersion, Gui.Ui(() => Gui.Field<Label>(about, "lblVersion").Text));
 			Gui.Close(about, DialogResult.Cancel);
-		}
-
-		/// <summary>Saves a profile ready to deploy site/ to the folder named, with the site's masks.</summary>
-		private Profile ReadyProfile(Config config, string name, string destination)
-		{
-			Profile profile = new Profile(name, false, false, false, false, false, "", true, false, false, false, false, "", "", "", "", "");
-			profile.LastUsedSourceDirectory = Path.Combine(Root, "site");
-			profile.LastUsedDestinationDirectory = Path.Combine(Root, destination);
-			profile.FileMasks.Add(new Mask("*.aspx", true));
-			profile.FoldersToExcludeMasks.Add(new Mask("_vti_*", true));
-			config.Profiles.Add(profile);
-			return profile;
 		}
 
 		[Fact]
@@ -335,7 +356,7 @@ namespace UnleashIt.Tests
 
 			Assert.True(File.Exists(Path.Combine(Root, "one", "Default.aspx")));
 			Assert.True(File.Exists(Path.Combine(Root, "two", "Default.aspx")));
-			Assert.Equal(2, new Config().MultipleProfiles[0].SelectedProfiles.Count);
+			Assert.Equal(2, Saved().MultipleProfiles[0].SelectedProfiles.Count);
 		}
 
 		[Fact]

@@ -46,7 +46,7 @@ namespace UnleashIt.Tests
 	/// <summary>Runs the built programs in bin/ as a user runs them: under Mono, with MONO_IOMAP=all.</summary>
 	public static class Programs
 	{
-		public static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "bin"));
+		public static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Programs).Assembly.Location), "..", "..", "..", "bin"));
 
 		public static System.Diagnostics.Process Start(string exe, string arguments)
 		{
