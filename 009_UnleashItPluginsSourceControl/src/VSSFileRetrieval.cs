@@ -8,6 +8,7 @@ using System.IO;
 using UnleashIt.Plugins.SourceControl.Configuration;
 using UnleashIt.Common;
 using UnleashIt.Extensibility;
+using XenoCode.User;
 
 namespace UnleashIt.Plugins.SourceControl
 {
@@ -36,7 +37,7 @@ namespace UnleashIt.Plugins.SourceControl
             if (profile.LastUsedSource == SourceType.Directory) {
                 localPath = profile.LastUsedSourceDirectory;    
             }
-            else if (profile.LastUsedSource == SourceType.Project) {
+            else if (profile.LastUsedSource == SourceType.VisualStudioProject) {
                 // For a project source, files go to the folder that holds the project file, not to
                 // the file path itself.
                 localPath = Path.GetDirectoryName(profile.LastUsedSourceProject);

@@ -8,6 +8,7 @@ using VaultClientOperationsLib;
 using UnleashIt.Common;
 using UnleashIt.Common.Collections;
 using UnleashIt.Extensibility;
+using XenoCode.User;
 
 namespace UnleashIt.Plugins.SourceControl
 {
@@ -88,7 +89,7 @@ namespace UnleashIt.Plugins.SourceControl
                 // directory or project stops the deployment before any server contact.
                 sourcePath = profile.LastUsedSourceDirectory;
             }
-            else if (profile.LastUsedSource == SourceType.Project)
+            else if (profile.LastUsedSource == SourceType.VisualStudioProject)
             {
                 sourcePath = Path.GetDirectoryName(profile.LastUsedSourceProject);
             }
