@@ -1,4 +1,5 @@
 using System;
+using XenoCode.User;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;

@@ -1,3 +1,5 @@
+using XenoCode.User;
+
 namespace pelbeDex.Apps.WebDeploy.Common
 {
     /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using UnleashIt.Common;
+using UnleashIt.Common.Collections;
 using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -1,11 +1,13 @@
 using System;
+using UnleashIt.Common;
+using UnleashIt.Common.Collections;
 using System.Xml;
 using System.Windows.Forms;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Collections;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 namespace pelbeDex.Apps.WebDeploy.Common
 {
