@@ -18,16 +18,17 @@ namespace UnleashIt.Tests
 		public readonly string Folder;
 		private readonly Process m_process;
 
-		public FtpServer(string folder)
+		public FtpServer(string folder) : this(folder, FreePort(), User, Password)
+		{
+		}
+
+		public FtpServer(string folder, int port, string user, string password)
 		{
 			Folder = folder;
+			Port = port;
 			Directory.CreateDirectory(folder);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
 			m_process = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-				"-m pyftpdlib -i 127.0.0.1 -p " + Port + " -u " + User + " -P " + Password + " -d \"" + folder + "\" -w")
+				"-m pyftpdlib -i 127.0.0.1 -p " + Port + " -u " + user + " -P \"" + password + "\" -d \"" + folder + "\" -w")
 				{ UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
 			m_process.BeginErrorReadLine();
 			m_process.BeginOutputReadLine();
@@ -44,6 +45,15 @@ namespace UnleashIt.Tests
 				}
 			}
 			throw new InvalidOperationException("The FTP server did not start.");
+		}
+
+		private static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
 		}
 
 		public void Dispose()
