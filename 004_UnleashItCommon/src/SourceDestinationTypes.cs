@@ -4,7 +4,8 @@ namespace UnleashIt.Common
     {
         None,
         Directory,
-        VisualStudioProject
+        VisualStudioProject,
+        SourceSolution
     }
 
     public enum DestinationType
@@ -12,7 +13,8 @@ namespace UnleashIt.Common
         None,
         Directory,
         Ftp,
-        ZipFile
+        ZipFile,
+        Multiple
     }
 
 

@@ -86,8 +86,8 @@ namespace UnleashIt.AddIn.Commands
 
 			if (current != null)
 			{
-				UnleashIt.AddIn.Gui.frmConfigureProfile frm;
-				frm = new Gui.frmConfigureProfile(config, current);
+				UnleashIt.frmConfigureProfile frm;
+				frm = new UnleashIt.frmConfigureProfile(config, current);
 
 				DialogResult			res;
 

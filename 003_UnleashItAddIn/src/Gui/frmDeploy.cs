@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.Xml.Xsl;
 using UnleashIt.Common;
 using UnleashIt.Common.Collections;
-using UnleashIt.Extensibility.PluginServices;
+using static UnleashIt.Extensibility.PluginServices;
 
 namespace UnleashIt.AddIn.Gui
 {
@@ -574,7 +574,7 @@ namespace UnleashIt.AddIn.Gui
 			if (m_config.ActiveProfile != null)
 			{
 				//Setup stuff
-				m_config.ActiveProfile.LastUsedSource = SourceType.SourceAddIn;
+				m_config.ActiveProfile.LastUsedSource = SourceType.VisualStudioProject;
 				m_config.ActiveProfile.LastUsedSourceProject = m_projectFile;
 				m_config.ActiveProfile.LastUsedSourceConfig = m_projectConfig;
 
@@ -629,7 +629,7 @@ namespace UnleashIt.AddIn.Gui
 							this.tbDestinationZipFile.Enabled = false;
 							this.btnDestinationZipFile.Enabled = false;
 							break;
-						case DestinationType.FTP:
+						case DestinationType.Ftp:
 							this.rbDestinationDirectory.Checked = false;
 							this.tbDestinationDirectory.Enabled = false;
 							this.btnDestinationDirectory.Enabled = false;
@@ -639,7 +639,7 @@ namespace UnleashIt.AddIn.Gui
 							this.tbDestinationZipFile.Enabled = false;
 							this.btnDestinationZipFile.Enabled = false;
 							break;
-						case DestinationType.Zip:
+						case DestinationType.ZipFile:
 							this.rbDestinationDirectory.Checked = false;
 							this.tbDestinationDirectory.Enabled = false;
 							this.btnDestinationDirectory.Enabled = false;
@@ -694,7 +694,7 @@ namespace UnleashIt.AddIn.Gui
 				//Setup stuff
 				MaskCollection fileMasks = new MaskCollection(this.clbFileMasks.Items.Count);
 				MaskCollection folderMasks = new MaskCollection(this.clbFolderMasks.Items.Count);
-				SourceType sourceType = SourceType.SourceAddIn;
+				SourceType sourceType = SourceType.VisualStudioProject;
 				DestinationType destType = DestinationType.Directory;
 
 				//Make sure target is set
@@ -746,12 +746,12 @@ namespace UnleashIt.AddIn.Gui
 				else if (this.rbDestinationFTP.Checked == true)
 				{
 					m_transfer = new FtpTransfer(fileMasks, folderMasks, (FtpProfile)this.cbDestinationFTP.SelectedItem);
-					destType = DestinationType.FTP;
+					destType = DestinationType.Ftp;
 				}
 				else if (this.rbDestinationZipFile.Checked == true)
 				{
 					m_transfer = new ZipTransfer(fileMasks, folderMasks);
-					destType = DestinationType.Zip;
+					destType = DestinationType.ZipFile;
 				}
 				else
 				{
@@ -864,7 +864,7 @@ namespace UnleashIt.AddIn.Gui
 				Trace.WriteLine("");
 				InformationTextDelegate itd1 = new InformationTextDelegate(this.SetInformationMessage);
 				this.Invoke(itd1, new object[] { "Retrieving folder structure..." });
-				if (sourceType == SourceType.SourceAddIn)
+				if (sourceType == SourceType.VisualStudioProject)
 				{
 					m_transfer.RetrieveFolders(m_config.ActiveProfile.LastUsedSourceProject, m_config.ActiveProfile.LastUsedSourceConfig);
 				}
@@ -886,13 +886,13 @@ namespace UnleashIt.AddIn.Gui
 				//Get target
 				if (destType == DestinationType.Directory)
 					targetPath = m_config.ActiveProfile.LastUsedDestinationDirectory;
-				else if (destType == DestinationType.FTP)
+				else if (destType == DestinationType.Ftp)
 					targetPath = "";
-				else if (destType == DestinationType.Zip)
+				else if (destType == DestinationType.ZipFile)
 					targetPath = m_config.ActiveProfile.LastUsedZipFileName;
 
 				//Backup if requested					
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip)
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile)
 				{
 					InformationTextDelegate itd3 = new InformationTextDelegate(this.SetInformationMessage);
 					this.Invoke(itd3, new object[] { "Backing up files..." });
@@ -999,7 +999,7 @@ namespace UnleashIt.AddIn.Gui
 			}
 
 			//Remove files backed up if temporary
-			if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip)
+			if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile)
 			{
 				Trace.WriteLine("");
 				Trace.WriteLine("------ Removing backed up files ------");
@@ -1077,7 +1077,7 @@ namespace UnleashIt.AddIn.Gui
 			this.btnClose.Enabled = enabled;
 
 			// For non-zip targets the button is left in whatever state it already has.
-			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip)
+			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile)
 			{
 				//Can always cancel when doing a zip file, because it doesn't restore
 				this.btnDeploy.Enabled = enabled;
@@ -1172,9 +1172,9 @@ namespace UnleashIt.AddIn.Gui
 			//Get target
 			if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Directory)
 				targetPath = m_config.ActiveProfile.LastUsedDestinationDirectory;
-			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.FTP)
+			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Ftp)
 				targetPath = "";
-			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.Zip)
+			else if (m_config.ActiveProfile.LastUsedDestination == DestinationType.ZipFile)
 				targetPath = m_config.ActiveProfile.LastUsedZipFileName;
 
 			try
@@ -1197,7 +1197,7 @@ namespace UnleashIt.AddIn.Gui
 				copiedCount = m_transfer.CopiedFiles.Count;
 
 				// Zip targets are never backed up, so there is nothing to restore for them.
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip)
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile)
 				{
 					//Restore it
 					InformationTextDelegate itd = new InformationTextDelegate(this.SetInformationMessage);
@@ -1243,7 +1243,7 @@ namespace UnleashIt.AddIn.Gui
 			}
 			finally
 			{
-				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip)
+				if (m_config.ActiveProfile.BackupFiles && m_config.ActiveProfile.BackupFilesToTemporary && m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile)
 				{
 					Trace.WriteLine("");
 					Trace.WriteLine("------ Removing backed up files ------");
@@ -1262,7 +1262,7 @@ namespace UnleashIt.AddIn.Gui
 				// The message depends on the target and on whether a backup existed. A zip is
 				// never restored. With a backup, FailedFiles holds the files that could not be put
 				// back. Without a backup, only the number copied can be reported.
-				if (m_config.ActiveProfile.LastUsedDestination != DestinationType.Zip)
+				if (m_config.ActiveProfile.LastUsedDestination != DestinationType.ZipFile)
 				{
 					if (m_transfer.FailedFiles.Count > 0 && m_config.ActiveProfile.BackupFiles)
 					{
