@@ -55,7 +55,7 @@ namespace UnleashIt.Console
 			}
 			
 			if (showHelp) 
-				Process.Start(Application.StartupPath + "\\UnleashIt-GUI.exe");
+				Process.Start(Path.Combine(Application.StartupPath, "UnleashIt-GUI.exe"));
 			else 
 				new Unattended(args);
 		}

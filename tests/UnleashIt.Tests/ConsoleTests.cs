@@ -110,5 +110,32 @@ namespace UnleashIt.Tests
 			Assert.Contains("/vsc:\"Config Name\"", Console("/h"));
 			Assert.Contains("/fpasv", Console("/?"));
 		}
+
+		[Fact]
+		public void WithoutUnattendedOrHelpItStartsTheGuiFromItsOwnFolder()
+		{
+			using (System.Diagnostics.Process console = Programs.Start("UnleashIt.exe", "/s:/tmp", false))
+				Assert.True(console.WaitForExit(60000));
+			try
+			{
+				// the GUI, started with this test's settings folder, makes its profiles there
+				System.Threading.SpinWait.SpinUntil(() => File.Exists(Path.Combine(SettingsFolder, "UnleashItProfiles.xml")), 60000);
+				Assert.True(File.Exists(Path.Combine(SettingsFolder, "UnleashItProfiles.xml")));
+			}
+			finally
+			{
+				foreach (string process in Directory.GetDirectories("/proc"))
+				{
+					try
+					{
+						if (File.ReadAllText(Path.Combine(process, "cmdline")).Contains("UnleashIt-GUI.exe") && File.ReadAllText(Path.Combine(process, "environ")).Contains(Root))
+							System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
+					}
+					catch (Exception)
+					{
+					}
+				}
+			}
+		}
 	}
 }

@@ -48,10 +48,11 @@ namespace UnleashIt.Tests
 	{
 		public static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Programs).Assembly.Location), "..", "..", "..", "bin"));
 
-		public static System.Diagnostics.Process Start(string exe, string arguments)
+		/// <summary>Starts a program; its output is kept for the test only when asked (a program it starts holds the same streams).</summary>
+		public static System.Diagnostics.Process Start(string exe, string arguments, bool redirect = true)
 		{
 			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + arguments)
-				{ UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Bin };
+				{ UseShellExecute = false, RedirectStandardOutput = redirect, RedirectStandardError = redirect, WorkingDirectory = Bin };
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
 			info.EnvironmentVariables["XDG_CONFIG_HOME"] = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 			return System.Diagnostics.Process.Start(info);
