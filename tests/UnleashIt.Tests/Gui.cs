@@ -96,6 +96,14 @@ namespace UnleashIt.Tests
 			return found;
 		}
 
+		/// <summary>Waits for an open form of the named type, which may come from a plug-in the program loaded.</summary>
+		public static Form WaitForForm(string typeName)
+		{
+			Form found = null;
+			WaitFor(delegate { found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible); return found != null; }, typeName);
+			return found;
+		}
+
 		/// <summary>Waits for a message box, answers it and returns its text.</summary>
 		public static string Answer(DialogResult answer = DialogResult.OK)
 		{

@@ -140,8 +140,7 @@ namespace UnleashIt.Tests
 				Type(dialog, "tbPassword", "secret");
 				Type(dialog, "tbServer", "vault.example");
 				Gui.Click(dialog, "btnGetRepList");
-				Form repositories = null;
-				Gui.WaitFor(() => (repositories = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "frmRepositories" && f.Visible)) != null, "the repositories");
+				Form repositories = Gui.WaitForForm("frmRepositories");
 				Assert.Equal(new[] { "Archive", "Main" }, Gui.Ui(() => Gui.Field<ListBox>(repositories, "lbRepositories").Items.Cast<string>().ToArray()));
 				Gui.Ui(() => Gui.Field<ListBox>(repositories, "lbRepositories").SelectedIndex = 1);
 				Gui.Click(repositories, "btnOK");
@@ -165,12 +164,29 @@ namespace UnleashIt.Tests
 		{
 			string site = MakeSite();
 			Write("site/Web.config", "config");
-			Write("config/UnleashIt/ExcludeFiles-Plugin.xml", "<ExcludeFiles><Profile name=\"Quick Deploy Profile\"><FileName>web.config</FileName></Profile></ExcludeFiles>");
-			SaveProfileSettings(p => p.ActivePlugins.Add(new Guid("D483B5F6-707B-46d8-9871-86F358F4C909")));
 			Config config = new Config();
 			config.EnablePlugins = true;
 			config.Save();
 			Start();
+
+			// the plug-in is activated and configured from the profile's dialog
+			Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
+			Form configure = Gui.WaitForForm<frmConfigureProfile>();
+			Gui.Ui(() => Gui.Field<TabControl>(configure, "tabProfile").SelectedTab = Gui.Field<TabPage>(configure, "tabPlugins"));
+			Gui.Ui(delegate
+			{
+				CheckedListBox plugins = Gui.Field<CheckedListBox>(configure, "clbPlugins");
+				plugins.SelectedIndex = plugins.Items.IndexOf("Exclude Certain Files");
+				plugins.SetItemChecked(plugins.SelectedIndex, true);
+			});
+			Gui.Click(configure, "btnConfigurePlugin");
+			Form exclude = Gui.WaitForForm("frmExcludeConfig");
+			Type(exclude, "tbFileName", "Web.config");
+			Gui.Click(exclude, "btnAddFile");
+			Gui.Click(exclude, "btnOK");
+			Gui.WaitFor(() => !exclude.Visible, "the plug-in's dialog to close");
+			Gui.Click(configure, "btnOK");
+			Gui.WaitFor(() => !configure.Visible, "the profile's dialog to close");
 			Set("tbSourceDirectory", site);
 			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
 
