@@ -79,8 +79,9 @@ namespace UnleashIt.Common
 
 			foreach (FileCopyInfo fileInfo in this.FilesToCopy)
 			{
-				string target = Path.Combine(source, RelativePath(fileInfo));
-				string backup = Path.Combine(destination, RelativePath(fileInfo));
+				string relativePath = RelativePath(fileInfo);
+				string target = Path.Combine(source, relativePath);
+				string backup = Path.Combine(destination, relativePath);
 				if (File.Exists(target))
 				{
 					try
@@ -103,8 +104,9 @@ namespace UnleashIt.Common
 
 			foreach (FileCopyInfo fileInfo in this.CopiedFiles)
 			{
-				string backup = Path.Combine(source, RelativePath(fileInfo));
-				string target = Path.Combine(destination, RelativePath(fileInfo));
+				string relativePath = RelativePath(fileInfo);
+				string backup = Path.Combine(source, relativePath);
+				string target = Path.Combine(destination, relativePath);
 				try
 				{
 					//a file with a backup had been overwritten, any other was added by the deploy

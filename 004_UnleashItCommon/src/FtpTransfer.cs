@@ -98,8 +98,9 @@ namespace UnleashIt.Common
 			{
 				foreach (FileCopyInfo fileInfo in this.FilesToCopy)
 				{
-					string remoteFile = RemotePath(source, RelativePath(fileInfo));
-					string backup = Path.Combine(destination, RelativePath(fileInfo));
+					string relativePath = RelativePath(fileInfo);
+					string remoteFile = RemotePath(source, relativePath);
+					string backup = Path.Combine(destination, relativePath);
 					try
 					{
 						if (client.FileExists(remoteFile))
@@ -130,8 +131,9 @@ namespace UnleashIt.Common
 			{
 				foreach (FileCopyInfo fileInfo in this.CopiedFiles)
 				{
-					string backup = Path.Combine(source, RelativePath(fileInfo));
-					string remoteFile = RemotePath(destination, RelativePath(fileInfo));
+					string relativePath = RelativePath(fileInfo);
+					string backup = Path.Combine(source, relativePath);
+					string remoteFile = RemotePath(destination, relativePath);
 					try
 					{
 						//a file with a backup had been overwritten, any other was added by the deploy
