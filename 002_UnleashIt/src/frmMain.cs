@@ -2405,6 +2405,13 @@ namespace UnleashIt {
 		}
 		
 		private void CancelCopy() {
+			// Plug-ins and the review lists cancel from the deploy thread. Under Mono the controls
+			// must be touched from the UI thread only, so the cancel runs there.
+			if (InvokeRequired) {
+				Invoke(new MultipleDeployDelegate(CancelCopy));
+				return;
+			}
+
 			sbInformation.Text = "Cancelling...";
 			btnDeploy.Enabled = false;
 			btnDeployMultiple.Enabled = false;

@@ -79,8 +79,10 @@ namespace UnleashIt.Tests
 
 		private static void DeployAndWait(frmDeploy deploy)
 		{
+			System.Threading.Thread before = Gui.Field<System.Threading.Thread>(deploy, "m_deployThread");
 			Gui.Click(deploy, "btnDeploy");
-			Gui.WaitFor(() => Gui.Field<Label>(deploy, "lblInfo").Text == "Finished deployment" && !(bool)Gui.Field(deploy, "m_isCurrentlyDeploying"), "the deployment");
+			Gui.WaitFor(() => Gui.Field<System.Threading.Thread>(deploy, "m_deployThread") != before && !Gui.Field<System.Threading.Thread>(deploy, "m_deployThread").IsAlive, "the deployment");
+			Assert.Equal("Finished deployment", Gui.Ui(() => Gui.Field<Label>(deploy, "lblInfo").Text));
 		}
 
 		[Fact]

@@ -18,6 +18,8 @@ namespace UnleashIt.Tests
 
 		static Gui()
 		{
+			// Mono's X input method support crashes now and then when windows come and go on several threads.
+			Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
 			// The UI thread must not touch this class's statics while this constructor runs.
 			ManualResetEvent ready = new ManualResetEvent(false);
 			Control pump = null;

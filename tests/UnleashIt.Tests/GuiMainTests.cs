@@ -85,20 +85,10 @@ namespace UnleashIt.Tests
 			return profile;
 		}
 
-		/// <summary>The settings as the GUI saved them, read again when a write of the GUI's is under way.</summary>
+		/// <summary>The settings as the GUI saved them, read on the UI thread, where the GUI writes them.</summary>
 		protected static Config Saved()
 		{
-			for (int i = 0; ; i++)
-			{
-				try
-				{
-					return new Config();
-				}
-				catch (System.Xml.XmlException) when (i < 20)
-				{
-					System.Threading.Thread.Sleep(100);
-				}
-			}
+			return Gui.Ui(() => new Config());
 		}
 
 		/// <summary>Writes an executable shell script under Root.</summary>
