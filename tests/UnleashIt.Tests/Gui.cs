@@ -111,7 +111,7 @@ namespace UnleashIt.Tests
 		{
 			Form box = null;
 			WaitFor(delegate { box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible); return box != null; }, "a message box");
-			return Ui(delegate
+			return (string)box.Invoke((Func<string>)delegate
 			{
 				string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
 				box.DialogResult = answer;
@@ -135,9 +135,10 @@ namespace UnleashIt.Tests
 			});
 		}
 
-		public static void Click(object owner, string button)
+		/// <summary>Clicks a button on the thread that owns its form: the deploy thread opens some dialogs itself.</summary>
+		public static void Click(Control owner, string button)
 		{
-			Post(delegate { Field<Button>(owner, button).PerformClick(); });
+			owner.BeginInvoke((Action)delegate { Field<Button>(owner, button).PerformClick(); });
 		}
 	}
 }
