@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.IO;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
@@ -26,6 +27,16 @@ namespace UnleashIt.Tests
 			m_download = Gui.Show(() => new frmDownload());
 		}
 
+		/// <summary>A setup program that only leaves the marker file behind when it runs.</summary>
+		private byte[] MarkerSetup(string marker)
+		{
+			string exe = Path.Combine(Root, "setup.exe");
+			CompilerResults built = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = exe },
+				"class Setup { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"\"); } }");
+			Assert.Empty(built.Errors);
+			return File.ReadAllBytes(exe);
+		}
+
 		[Fact]
 		public void AnUnreachableServerIsReportedAndTheWindowCloses()
 		{
@@ -43,7 +54,7 @@ namespace UnleashIt.Tests
 			using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(served, "UnleashIt.zip"))))
 			{
 				zip.PutNextEntry(new ZipEntry("UnleashItSetup.exe"));
-				byte[] setupBytes = File.ReadAllBytes(Path.Combine(Programs.Bin, "UnleashIt.Setup.exe"));
+				byte[] setupBytes = MarkerSetup(Path.Combine(Root, "setup.started"));
 				zip.Write(setupBytes, 0, setupBytes.Length);
 			}
 			string hosts = File.ReadAllText("/etc/hosts");
@@ -68,6 +79,7 @@ namespace UnleashIt.Tests
 				Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "UnleashIt.zip")));
 				Assert.Equal("Launching setup file...", Gui.Ui(() => Gui.Field<Label>(m_download, "lblMessage").Text));
 				Assert.Equal(100, Gui.Ui(() => Gui.Field<ProgressBar>(m_download, "pbStatus").Value));
+				Gui.WaitFor(() => File.Exists(Path.Combine(Root, "setup.started")), "the setup to start");
 			}
 			finally
 			{
