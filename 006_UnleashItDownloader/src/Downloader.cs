@@ -120,8 +120,9 @@ namespace UnleashIt.Downloader
 			}
 			catch (Exception)
 			{
-				MessageBox.Show("There was a problem retrieving the setup file. Please visit http://downloads.example/unleashit to download the update manually.");
-				this.Close();
+				// The message box and the closing window belong to the UI thread: under Mono a
+				// window opened or closed from this thread can hang or crash the program.
+				this.Invoke(new DownloadDelegate(ReportFailure));
 				return;
 			}
 			finally
@@ -136,6 +137,12 @@ namespace UnleashIt.Downloader
 
 			this.lblMessage.Text = "Launching setup file...";
 			System.Diagnostics.Process.Start(tempFolder + @"\UnleashItSetup.exe");
+			this.Invoke(new DownloadDelegate(this.Close));
+		}
+
+		private void ReportFailure()
+		{
+			MessageBox.Show("There was a problem retrieving the setup file. Please visit http://downloads.example/unleashit to download the update manually.");
 			this.Close();
 		}
 

@@ -132,6 +132,10 @@ namespace UnleashIt.Tests
 			{
 				foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
 					form.Dispose();
+				// Mono's drawing library is not safe across threads: the fonts and images the forms
+				// leave are freed now, while this thread draws nothing.
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
 			});
 		}
 
