@@ -3107,6 +3107,10 @@ namespace UnleashIt {
 								break;
 							}
 						}
+						catch (ThreadAbortException) {
+							// CancelCopy aborts this thread: that is the cancel, not an error of the plugin.
+							throw;
+						}
 						catch (Exception e) {
 							MessageBox.Show("Error executing plugin:\n\n" + e.Message, "Error in Plugin", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							CancelCopy();
@@ -3132,6 +3136,10 @@ namespace UnleashIt {
 								break;
 							}
 						}
+						catch (ThreadAbortException) {
+							// CancelCopy aborts this thread: that is the cancel, not an error of the plugin.
+							throw;
+						}
 						catch (Exception e) {
 							MessageBox.Show("Error executing plugin:\n\n" + e.Message, "Error in Plugin", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							CancelCopy();
@@ -3156,6 +3164,10 @@ namespace UnleashIt {
 								break;
 							}
 						}
+						catch (ThreadAbortException) {
+							// CancelCopy aborts this thread: that is the cancel, not an error of the plugin.
+							throw;
+						}
 						catch (Exception e) {
 							MessageBox.Show("Error executing plugin:\n\n" + e.Message, "Error in Plugin", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							CancelCopy();
@@ -3179,6 +3191,10 @@ namespace UnleashIt {
 							// The return value of PostDeploy is ignored. Only an exception cancels
 							// the run at this stage.
 							plugin.Plugin.PostDeploy(m_config.ActiveProfile.Copy(), m_transfer.CopiedFiles, m_transfer.FailedFiles);
+						}
+						catch (ThreadAbortException) {
+							// CancelCopy aborts this thread: that is the cancel, not an error of the plugin.
+							throw;
 						}
 						catch (Exception e) {
 							MessageBox.Show("Error executing plugin:\n\n" + e.Message, "Error in Plugin", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -398,6 +398,8 @@ namespace UnleashIt.Tests
 				Gui.Click(m_main, "btnDeploy");
 				Gui.WaitFor(() => Status().StartsWith("Cancelled by user") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the cancelled deployment");
 				Assert.False(File.Exists(Path.Combine(Root, "dest", "Default.aspx")));
+				// the cancel is no error of the plug-in: no message box holds the deploy thread
+				Gui.WaitFor(() => !Gui.Field<System.Threading.Thread>(m_main, "m_deployThread").IsAlive, "the deploy thread to end", 5);
 			}
 			finally
 			{
