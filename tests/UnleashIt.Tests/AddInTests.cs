@@ -151,7 +151,7 @@ namespace UnleashIt.Tests
 			Gui.Ui(() => Gui.Field<CheckBox>(configure, "cbCopyEmpty").Checked = true);
 			Gui.Click(configure, "btnOK");
 			Gui.WaitFor(() => !configure.Visible, "the dialog to close");
-			Assert.True(new Config().Profiles[0].CopyEmpty);
+			Gui.WaitFor(() => new Config().Profiles[0].CopyEmpty, "the saved profile");
 		}
 	}
 }
