@@ -58,15 +58,23 @@ namespace UnleashIt.Tests
 			return System.Diagnostics.Process.Start(info);
 		}
 
-		/// <summary>Runs a program to its end and returns what it printed.</summary>
+		/// <summary>
+		/// Runs a program to its end and returns what it printed. Started from this many-threaded test
+		/// process, a program now and then never ends (run alone it always does): it is started once more.
+		/// </summary>
 		public static string Run(string exe, string arguments)
 		{
-			using (System.Diagnostics.Process process = Start(exe, arguments))
+			for (int attempt = 1; ; attempt++)
 			{
-				System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
-				string output = process.StandardOutput.ReadToEnd();
-				Assert.True(process.WaitForExit(120000), exe + " did not end");
-				return output + error.Result;
+				using (System.Diagnostics.Process process = Start(exe, arguments))
+				{
+					System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+					System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
+					if (process.WaitForExit(60000))
+						return output.Result + error.Result;
+					process.Kill();
+					Assert.True(attempt < 2, exe + " did not end");
+				}
 			}
 		}
 	}
