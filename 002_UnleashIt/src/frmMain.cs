@@ -63,6 +63,7 @@ namespace UnleashIt {
 		private delegate void FileDeployingDelegate(FileCopyInfo file);
 		private delegate void DeploymentDelegate(SourceType s, DestinationType d);
 		private delegate void MultipleDeployDelegate();
+		private delegate DialogResult ReviewDelegate(Form frm);
 
 		private frmSplashScreen m_splashScreen;
 		private Skybound.VisualStyles.VisualStyleProvider styleProvider;
@@ -2404,6 +2405,14 @@ namespace UnleashIt {
 			m_config.SetActiveProfile(m_originalActiveProfile, false);
 		}
 		
+		/// <summary>
+		/// Shows a review list from the UI thread: under Mono a dialog opened from the deploy
+		/// thread can crash the program.
+		/// </summary>
+		private DialogResult ShowReview(Form frm) {
+			return frm.ShowDialog(this);
+		}
+
 		private void CancelCopy() {
 			// Plug-ins and the review lists cancel from the deploy thread. Under Mono the controls
 			// must be touched from the UI thread only, so the cancel runs there.
@@ -2501,7 +2510,7 @@ namespace UnleashIt {
 					frmFoldersToInclude frm = new frmFoldersToInclude(m_transfer.FoldersToInclude);
 					// Cancelling the review dialog calls CancelCopy from this same thread. That
 					// aborts this thread and hands over to StartRestore.
-					if (frm.ShowDialog(this) == DialogResult.Cancel) {
+					if ((DialogResult)Invoke(new ReviewDelegate(ShowReview), new object[] {frm}) == DialogResult.Cancel) {
 						this.CancelCopy();
 					}
 				}
@@ -2529,7 +2538,7 @@ namespace UnleashIt {
 
 				if (m_config.ActiveProfile.ShowFilesToCopy) {
 					frmFilesToCopy frm = new frmFilesToCopy(m_transfer.FilesToCopy);
-					if (frm.ShowDialog(this) == DialogResult.Cancel) {
+					if ((DialogResult)Invoke(new ReviewDelegate(ShowReview), new object[] {frm}) == DialogResult.Cancel) {
 						this.CancelCopy();
 					}
 				}
