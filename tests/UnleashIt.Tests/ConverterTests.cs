@@ -42,7 +42,7 @@ namespace UnleashIt.Tests
 
 		private void Set(string field, string text)
 		{
-			Gui.Ui(() => Gui.Field<Control>(m_converter, field).Text = text);
+			Gui.Type(m_converter, field, text);
 		}
 
 		[Fact]

@@ -139,6 +139,12 @@ namespace UnleashIt.Tests
 			});
 		}
 
+		/// <summary>Sets the text of a control of the form, as the user types it.</summary>
+		public static void Type(Control owner, string field, string text)
+		{
+			Ui(() => Field<Control>(owner, field).Text = text);
+		}
+
 		/// <summary>Clicks a button on the thread that owns its form: the deploy thread opens some dialogs itself.</summary>
 		public static void Click(Control owner, string button)
 		{

@@ -15,11 +15,6 @@ namespace UnleashIt.Tests
 			return Gui.WaitForForm<frmProfiles>();
 		}
 
-		private static void Type(Form form, string field, string text)
-		{
-			Gui.Ui(() => Gui.Field<Control>(form, field).Text = text);
-		}
-
 		private static void Tick(Form form, string field, bool value)
 		{
 			Gui.Ui(() => Gui.Field<CheckBox>(form, field).Checked = value);
@@ -40,25 +35,25 @@ namespace UnleashIt.Tests
 
 			Gui.Click(configure, "btnOK");
 			Assert.Equal("Please enter a name for the profile.", Gui.Answer());
-			Type(configure, "tbName", "quick deploy profile");
+			Gui.Type(configure, "tbName", "quick deploy profile");
 			Gui.Click(configure, "btnOK");
 			Assert.Equal("A profile named 'quick deploy profile' already exists.", Gui.Answer());
 
-			Type(configure, "tbName", "Live");
+			Gui.Type(configure, "tbName", "Live");
 			Tick(configure, "cbEnableLogging", true);
 			Tab(configure, "tabMasks");
-			Type(configure, "tbLogFile", "/tmp/live.log");
-			Type(configure, "tbFileMask", "*.aspx");
+			Gui.Type(configure, "tbLogFile", "/tmp/live.log");
+			Gui.Type(configure, "tbFileMask", "*.aspx");
 			Gui.Click(configure, "btnAddFileMask");
-			Type(configure, "tbFolderMask", "obj");
+			Gui.Type(configure, "tbFolderMask", "obj");
 			Gui.Click(configure, "btnAddFolderMask");
 			Tab(configure, "tabFtp");
-			Type(configure, "tbFtpServer", "127.0.0.1");
-			Type(configure, "tbFtpPort", "x");
+			Gui.Type(configure, "tbFtpServer", "127.0.0.1");
+			Gui.Type(configure, "tbFtpPort", "x");
 			Gui.Click(configure, "btnAddFtp");
 			Assert.Equal("Please enter the FTP server and a port number.", Gui.Answer());
-			Type(configure, "tbFtpName", "Live server");
-			Type(configure, "tbFtpPort", "2121");
+			Gui.Type(configure, "tbFtpName", "Live server");
+			Gui.Type(configure, "tbFtpPort", "2121");
 			Gui.Click(configure, "btnAddFtp");
 			Gui.Click(configure, "btnOK");
 			Gui.WaitFor(() => !configure.Visible, "the dialog to close");
@@ -85,7 +80,7 @@ namespace UnleashIt.Tests
 
 			Gui.Ui(() => Gui.Field<CheckedListBox>(configure, "clbFileMasks").SetItemChecked(0, false));
 			Tick(configure, "cbCopyEmpty", true);
-			Type(configure, "tbPreDeployCommand", "/bin/true");
+			Gui.Type(configure, "tbPreDeployCommand", "/bin/true");
 			Gui.Click(configure, "btnOK");
 			Gui.WaitFor(() => !configure.Visible, "the dialog to close");
 
@@ -120,11 +115,11 @@ namespace UnleashIt.Tests
 			Start();
 			Menu("Tools", "Configure...");
 			frmOptions options = Gui.WaitForForm<frmOptions>();
-			Type(options, "tbBuildActions", " ");
+			Gui.Type(options, "tbBuildActions", " ");
 			Gui.Click(options, "btnOK");
 			Assert.Equal("Please enter at least one build action.", Gui.Answer());
 
-			Type(options, "tbBuildActions", "Content;Compile");
+			Gui.Type(options, "tbBuildActions", "Content;Compile");
 			Tick(options, "cbEnablePlugins", true);
 			Tick(options, "cbStartMinimized", true);
 			Gui.Click(options, "btnOK");
@@ -210,8 +205,8 @@ namespace UnleashIt.Tests
 			Gui.Click(bug, "btnSend");
 			Assert.Equal("Please describe the bug before sending it.", Gui.Answer());
 
-			Type(bug, "tbSummary", "Crash");
-			Type(bug, "tbDescription", "It stops.");
+			Gui.Type(bug, "tbSummary", "Crash");
+			Gui.Type(bug, "tbDescription", "It stops.");
 			Gui.Click(bug, "btnSend");
 			Assert.Equal("No mail program could be started. Please send the report to unleashit@vendor.example.", Gui.Answer());
 			Gui.Close(bug, DialogResult.Cancel);
@@ -229,7 +224,7 @@ namespace UnleashIt.Tests
 			frmNameMultipleProfile name = Gui.WaitForForm<frmNameMultipleProfile>();
 			Gui.Click(name, "btnOK");
 			Assert.Equal("Please enter a name for the multiple profile.", Gui.Answer());
-			Type(name, "tbName", "both");
+			Gui.Type(name, "tbName", "both");
 			Gui.Click(name, "btnOK");
 			Assert.Equal("A multiple profile named 'both' already exists.", Gui.Answer());
 			Gui.Close(name, DialogResult.Cancel);
@@ -244,7 +239,7 @@ namespace UnleashIt.Tests
 			config.Save();
 			Start();
 			frmProfiles profiles = OpenProfiles();
-			Type(profiles, "tbMask", "*.TXT");
+			Gui.Type(profiles, "tbMask", "*.TXT");
 			Gui.Click(profiles, "btnAddFile");
 			frmAddMaskToProfiles add = Gui.WaitForForm<frmAddMaskToProfiles>();
 			Gui.Click(add, "btnOK");

@@ -33,7 +33,7 @@ namespace UnleashIt.Tests
 
 		protected void Set(string field, string text)
 		{
-			Gui.Ui(() => Gui.Field<Control>(m_main, field).Text = text);
+			Gui.Type(m_main, field, text);
 		}
 
 		protected void Check(string radio)

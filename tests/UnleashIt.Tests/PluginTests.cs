@@ -50,18 +50,13 @@ namespace UnleashIt.Tests
 			return Gui.WaitForForm<T>();
 		}
 
-		private static void Type(Form form, string field, string text)
-		{
-			Gui.Ui(() => Gui.Field<Control>(form, field).Text = text);
-		}
-
 		[Fact]
 		public void ExcludeFilesSavesNamesAndDropsThoseFilesWithoutRegardToCase()
 		{
 			IDeployment exclude = Plugin("Exclude Certain Files");
 			Profile profile = SiteProfile("Site");
 			Form dialog = Configure<Form>(exclude, profile);
-			Type(dialog, "tbFileName", "Web.Config");
+			Gui.Type(dialog, "tbFileName", "Web.Config");
 			Gui.Click(dialog, "btnAddFile");
 			Gui.Click(dialog, "btnOK");
 			Gui.WaitFor(() => !dialog.Visible, "the dialog to close");
@@ -82,8 +77,8 @@ namespace UnleashIt.Tests
 			string fakeNAnt = Script("nant", "echo \"$@\" > \"" + ran + "\"");
 			string buildFile = Write("site.build", "<project />");
 			Form dialog = Configure<Form>(nant, SiteProfile("Site"));
-			Type(dialog, "tbNAntExe", fakeNAnt);
-			Type(dialog, "tbBuildFile", buildFile);
+			Gui.Type(dialog, "tbNAntExe", fakeNAnt);
+			Gui.Type(dialog, "tbBuildFile", buildFile);
 			Gui.Click(dialog, "btnOK");
 			Gui.WaitFor(() => File.Exists(Path.Combine(SettingsFolder, "NAntBuild-Plugin.xml")), "the saved settings");
 
@@ -105,10 +100,10 @@ namespace UnleashIt.Tests
 			Form dialog = Configure<Form>(vss, SiteProfile("Site"));
 			Gui.Click(dialog, "btnOK");
 			Assert.Equal("Please enter a username.", Gui.Answer());
-			Type(dialog, "tbUsername", "builder");
-			Type(dialog, "tbPassword", "secret");
-			Type(dialog, "tbServer", ini);
-			Type(dialog, "tbFolderPath", "$/Web");
+			Gui.Type(dialog, "tbUsername", "builder");
+			Gui.Type(dialog, "tbPassword", "secret");
+			Gui.Type(dialog, "tbServer", ini);
+			Gui.Type(dialog, "tbFolderPath", "$/Web");
 			Gui.Click(dialog, "btnOK");
 			Gui.WaitFor(() => File.Exists(Path.Combine(SettingsFolder, "VSS-Plugin.xml")), "the saved settings");
 			Assert.DoesNotContain("builder", File.ReadAllText(Path.Combine(SettingsFolder, "VSS-Plugin.xml")));
@@ -136,16 +131,16 @@ namespace UnleashIt.Tests
 			{
 				IDeployment vault = Plugin("Vault 2.0.x File Retrieval");
 				Form dialog = Configure<Form>(vault, SiteProfile("Site"));
-				Type(dialog, "tbUsername", "builder");
-				Type(dialog, "tbPassword", "secret");
-				Type(dialog, "tbServer", "vault.example");
+				Gui.Type(dialog, "tbUsername", "builder");
+				Gui.Type(dialog, "tbPassword", "secret");
+				Gui.Type(dialog, "tbServer", "vault.example");
 				Gui.Click(dialog, "btnGetRepList");
 				Form repositories = Gui.WaitForForm("frmRepositories");
 				Assert.Equal(new[] { "Archive", "Main" }, Gui.Ui(() => Gui.Field<ListBox>(repositories, "lbRepositories").Items.Cast<string>().ToArray()));
 				Gui.Ui(() => Gui.Field<ListBox>(repositories, "lbRepositories").SelectedIndex = 1);
 				Gui.Click(repositories, "btnOK");
 				Gui.WaitFor(() => Gui.Field<TextBox>(dialog, "tbRepository").Text == "Main", "the chosen repository");
-				Type(dialog, "tbFolderPath", "$/Web");
+				Gui.Type(dialog, "tbFolderPath", "$/Web");
 				Gui.Click(dialog, "btnOK");
 				Gui.WaitFor(() => File.Exists(settings), "the saved settings");
 
@@ -181,7 +176,7 @@ namespace UnleashIt.Tests
 			});
 			Gui.Click(configure, "btnConfigurePlugin");
 			Form exclude = Gui.WaitForForm("frmExcludeConfig");
-			Type(exclude, "tbFileName", "Web.config");
+			Gui.Type(exclude, "tbFileName", "Web.config");
 			Gui.Click(exclude, "btnAddFile");
 			Gui.Click(exclude, "btnOK");
 			Gui.WaitFor(() => !exclude.Visible, "the plug-in's dialog to close");
