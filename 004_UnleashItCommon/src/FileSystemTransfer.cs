@@ -45,10 +45,11 @@ namespace UnleashIt.Common
 					bool copy = !(overwriteOlderOnly && File.Exists(target) && File.GetLastWriteTimeUtc(target) >= fileInfo.LastModDate.ToUniversalTime());
 					if (copy)
 					{
+						//recorded before it is written, so that a cancel in the copy restores it too
+						this.CopiedFiles.Add(fileInfo);
 						Directory.CreateDirectory(Path.GetDirectoryName(target));
 						File.Copy(fileInfo.Path, target, true);
 						File.SetAttributes(target, FileAttributes.Normal);
-						this.CopiedFiles.Add(fileInfo);
 						System.Diagnostics.Trace.WriteLine("Copied \"" + fileInfo.Path + "\" to \"" + target + "\"");
 					}
 
@@ -59,6 +60,7 @@ namespace UnleashIt.Common
 				}
 				catch (Exception e)
 				{
+					this.CopiedFiles.Remove(fileInfo);
 					System.Diagnostics.Trace.WriteLine("Failed to copy \"" + fileInfo.Path + "\"");
 					this.FailedFiles.Add(new FileFailInfo(fileInfo.FileName, fileInfo.Path, e.Message));
 				}

@@ -58,8 +58,9 @@ namespace UnleashIt.Common
 						bool copy = !(overwriteOlderOnly && client.FileExists(remoteFile) && client.GetFileDateTime(remoteFile) >= fileInfo.LastModDate.ToUniversalTime());
 						if (copy)
 						{
-							client.SendFile(fileInfo.Path, remoteFile);
+							//recorded before it is sent, so that a cancel in the transfer restores it too
 							this.CopiedFiles.Add(fileInfo);
+							client.SendFile(fileInfo.Path, remoteFile);
 							System.Diagnostics.Trace.WriteLine("Sent \"" + fileInfo.Path + "\" to \"" + remoteFile + "\"");
 						}
 
@@ -70,6 +71,7 @@ namespace UnleashIt.Common
 					}
 					catch (Exception e)
 					{
+						this.CopiedFiles.Remove(fileInfo);
 						System.Diagnostics.Trace.WriteLine("Failed to send \"" + fileInfo.Path + "\"");
 						this.FailedFiles.Add(new FileFailInfo(fileInfo.FileName, fileInfo.Path, e.Message));
 					}

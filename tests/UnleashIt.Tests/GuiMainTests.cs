@@ -229,8 +229,9 @@ namespace UnleashIt.Tests
 		public void CancelDuringADeployRestoresTheBackup()
 		{
 			string site = MakeSite();
-			for (int i = 0; i < 2000; i++)
-				Write("site/many/page" + i + ".aspx", "page");
+			//large pages, so that the cancel most often comes while a page is being copied
+			for (int i = 0; i < 60; i++)
+				Write("site/many/page" + i + ".aspx", new string('p', 8 << 20));
 			Write("dest/Default.aspx", "live");
 			SaveProfileSettings(p => { p.BackupFiles = true; p.BackupFilesToTemporary = true; p.OverwriteTarget = false; });
 			Start();
@@ -243,8 +244,8 @@ namespace UnleashIt.Tests
 
 			Gui.WaitFor(() => Status().StartsWith("Cancelled by user"), "the restore");
 			Assert.Equal("Cancelled by user, and all files were restored.", Status());
-			Assert.Equal("live", File.ReadAllText(Path.Combine(Root, "dest", "Default.aspx")));
-			Assert.True(Directory.GetFiles(Path.Combine(Root, "dest"), "*", SearchOption.AllDirectories).Length < 3);
+			string dest = Path.Combine(Root, "dest");
+			Assert.Equal(new[] { "Default.aspx: live" }, Directory.GetFiles(dest, "*", SearchOption.AllDirectories).Select(f => f.Substring(dest.Length + 1) + ": " + File.ReadAllText(f)));
 		}
 
 		[Fact]
