@@ -533,7 +533,9 @@ namespace UnleashIt.Common
 
 					if (ftp.FtpProfileID == lastUsedFtpProfileID)
 						profileRow.LastUsedFtpProfile = ftpRow.FtpProfileID;
+					ftp.FtpProfileID = ftpRow.FtpProfileID;
 				}				
+				profile.LastUsedFtpProfile = profileRow.LastUsedFtpProfile;
 				
 				foreach(Mask mask in profile.FileMasks)
 					m_profileData.FileMask.AddFileMaskRow(

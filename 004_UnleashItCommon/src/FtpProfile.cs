@@ -66,6 +66,7 @@ namespace UnleashIt.Common
 		public FtpProfile Copy()
 		{
 			FtpProfile copy	= new FtpProfile();
+			copy.m_ftpProfileID		= this.m_ftpProfileID;
 			copy.m_name				= this.m_name;
 			copy.m_serverAddress	= this.m_serverAddress;
 			copy.m_userName			= this.m_userName;
@@ -79,6 +80,7 @@ namespace UnleashIt.Common
 		public int FtpProfileID
 		{
 			get	{ return m_ftpProfileID; }
+			internal set { m_ftpProfileID = value; }
 		}
 
 		public string Name

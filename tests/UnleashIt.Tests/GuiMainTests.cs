@@ -366,6 +366,42 @@ namespace UnleashIt.Tests
 			Assert.Equal("Site", Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text));
 		}
 
+		[Fact]
+		public void TheTrayDeploysToTheFtpProfileChosenSecondInTheProfileDialog()
+		{
+			string site = MakeSite();
+			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
+			{
+				Start();
+				Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
+				frmConfigureProfile configure = Gui.WaitForForm<frmConfigureProfile>();
+				Gui.Ui(() => Gui.Field<TabControl>(configure, "tabProfile").SelectedTab = Gui.Field<TabPage>(configure, "tabFtp"));
+				foreach (string folder in new[] { "a", "b" })
+				{
+					Gui.Type(configure, "tbFtpName", "Ftp" + folder);
+					Gui.Type(configure, "tbFtpServer", "127.0.0.1");
+					Gui.Type(configure, "tbFtpPort", server.Port.ToString());
+					Gui.Type(configure, "tbFtpUserName", FtpServer.User);
+					Gui.Type(configure, "tbFtpPassword", FtpServer.Password);
+					Gui.Type(configure, "tbFtpRemoteFolder", folder);
+					Gui.Click(configure, "btnAddFtp");
+				}
+				Gui.Click(configure, "btnOK");
+				Gui.WaitFor(() => !configure.Visible, "the dialog to close");
+				Set("tbSourceDirectory", site);
+				Check("rbDestinationFTP");
+				Gui.Ui(() => Gui.Field<ComboBox>(m_main, "cbDestinationFTP").SelectedIndex = 1);
+				Gui.Click(m_main, "btnSave");
+				Gui.WaitFor(() => !Gui.Field<Button>(m_main, "btnSave").Enabled, "the save");
+
+				Gui.Post(() => Gui.Field<MenuItem>(m_main, "mnuDeploy").MenuItems.Cast<MenuItem>().First(i => i.Text == "Quick Deploy Profile").PerformClick());
+				Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+
+				Assert.True(File.Exists(Path.Combine(server.Folder, "b", "Default.aspx")));
+				Assert.False(Directory.Exists(Path.Combine(server.Folder, "a")));
+			}
+		}
+
 		/// <summary>Puts a copy of this assembly, with its RecordingPlugin, into the Plugins folder beside the program.</summary>
 		private string InstallRecordingPlugin(string cancelAt)
 		{
