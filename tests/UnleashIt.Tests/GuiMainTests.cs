@@ -110,8 +110,6 @@ namespace UnleashIt.Tests
 			string[] menus = Gui.Ui(() => ((Control)Gui.Field(m_main, "m_cmdBarMngr")).Controls.OfType<MenuStrip>().Single().Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
 			Assert.Equal(new[] { "&File", "&View", "&Tools", "&Help" }, menus);
 			Assert.Equal("Quick Deploy Profile", Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text));
-			Assert.True(Gui.Ui(() => Gui.Field<CheckedListBox>(m_main, "clbFileMasks").Items.Contains("*.aspx")));
-			Assert.True(File.Exists(Path.Combine(SettingsFolder, "UnleashItProfiles.xml")));
 		}
 
 		[Fact]

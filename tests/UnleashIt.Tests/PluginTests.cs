@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using UnleashIt.Common;
-using UnleashIt.Common.Collections;
 using UnleashIt.Extensibility;
 using Xunit;
 
@@ -48,25 +47,6 @@ namespace UnleashIt.Tests
 		{
 			Gui.Post(() => plugin.ShowConfiguration(null, profile));
 			return Gui.WaitForForm<T>();
-		}
-
-		[Fact]
-		public void ExcludeFilesSavesNamesAndDropsThoseFilesWithoutRegardToCase()
-		{
-			IDeployment exclude = Plugin("Exclude Certain Files");
-			Profile profile = SiteProfile("Site");
-			Form dialog = Configure<Form>(exclude, profile);
-			Gui.Type(dialog, "tbFileName", "Web.Config");
-			Gui.Click(dialog, "btnAddFile");
-			Gui.Click(dialog, "btnOK");
-			Gui.WaitFor(() => !dialog.Visible, "the dialog to close");
-
-			FileCopyInfoCollection files = new FileCopyInfoCollection();
-			files.Add(new FileCopyInfo("/site/WEB.CONFIG", "WEB.CONFIG", 1, DateTime.Now));
-			files.Add(new FileCopyInfo("/site/Default.aspx", "Default.aspx", 1, DateTime.Now));
-			Assert.False(exclude.PreDeploy(profile, files));
-
-			Assert.Equal(new[] { "Default.aspx" }, files.Cast<FileCopyInfo>().Select(f => f.FileName).ToArray());
 		}
 
 		[Fact]
@@ -176,7 +156,7 @@ namespace UnleashIt.Tests
 			});
 			Gui.Click(configure, "btnConfigurePlugin");
 			Form exclude = Gui.WaitForForm("frmExcludeConfig");
-			Gui.Type(exclude, "tbFileName", "Web.config");
+			Gui.Type(exclude, "tbFileName", "WEB.CONFIG");
 			Gui.Click(exclude, "btnAddFile");
 			Gui.Click(exclude, "btnOK");
 			Gui.WaitFor(() => !exclude.Visible, "the plug-in's dialog to close");

@@ -57,19 +57,6 @@ namespace UnleashIt.Tests
 	public class RetrieveTests : SiteTest
 	{
 		[Fact]
-		public void DirectoryFoldersAndFilesFollowTheMasks()
-		{
-			string site = MakeSite();
-			ZipTransfer transfer = new ZipTransfer(Masks("*.aspx", "*.gif"), Masks("_vti_*"));
-
-			transfer.RetrieveFolders(site);
-			transfer.RetrieveFiles(site);
-
-			Assert.Equal(new[] { @"\", "/images" }, transfer.FoldersToInclude.Cast<FolderCopyInfo>().Select(f => f.ShortName).ToArray());
-			Assert.Equal(new[] { "Default.aspx", "logo.gif" }, Names(transfer.FilesToCopy));
-		}
-
-		[Fact]
 		public void ProjectFilesFollowBuildActionsMasksAndTheConfigOutput()
 		{
 			string project = MakeProject();

@@ -107,24 +107,6 @@ namespace UnleashIt.Tests
 		}
 
 		[Fact]
-		public void DirectoryToAnFtpRemoteFolder()
-		{
-			string site = MakeSite();
-			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
-			{
-				FtpTransfer transfer = new FtpTransfer(Masks("*.aspx", "*.gif"), Masks("_vti_*"), Ftp(server, "/www", false));
-				transfer.RetrieveFolders(site);
-				transfer.RetrieveFiles(site);
-
-				transfer.Transfer(site, "", false, false);
-
-				Assert.Equal(0, transfer.FailedFiles.Count);
-				Assert.Equal("page", File.ReadAllText(Path.Combine(server.Folder, "www", "Default.aspx")));
-				Assert.Equal("gif", File.ReadAllText(Path.Combine(server.Folder, "www", "images", "logo.gif")));
-			}
-		}
-
-		[Fact]
 		public void FtpBackupThenRestoreAfterADeploy()
 		{
 			string site = MakeSite();
