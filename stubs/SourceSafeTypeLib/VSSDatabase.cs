@@ -1,6 +1,6 @@
 // Stand-in for Visual SourceSafe's COM library (SourceSafeTypeLib), which can't be had here. The
 // database is the folder that holds the srcsafe.ini that Open names; its users are the ini's
-// "User = name" lines; a project $/A/B is that folder's A/B, and Get copies its files.
+// "User = name password" lines; a project $/A/B is that folder's A/B, and Get copies its files.
 using System;
 using System.IO;
 
@@ -35,11 +35,15 @@ namespace SourceSafeTypeLib
 			foreach (string line in File.ReadAllLines(srcSafeIni))
 			{
 				string[] parts = line.Split('=');
-				if (parts.Length == 2 && parts[0].Trim().ToLower() == "user" && parts[1].Trim().ToLower() == username.ToLower())
-					listed = true;
+				if (parts.Length == 2 && parts[0].Trim().ToLower() == "user")
+				{
+					string[] user = parts[1].Trim().Split(new char[] {' '}, 2);
+					if (user[0].ToLower() == username.ToLower() && user.Length == 2 && user[1] == password)
+						listed = true;
+				}
 			}
 			if (!listed)
-				throw new UnauthorizedAccessException("The user \"" + username + "\" is not a user of this SourceSafe database.");
+				throw new UnauthorizedAccessException("The user \"" + username + "\" is not a user of this SourceSafe database, or the password is wrong.");
 
 			m_folder = Path.GetDirectoryName(Path.GetFullPath(srcSafeIni));
 		}

@@ -74,7 +74,7 @@ namespace UnleashIt.Tests
 		public void VssSavesItsSettingsEncryptedAndGetsTheProjectIntoTheSourceFolder()
 		{
 			IDeployment vss = Plugin("Visual Source Safe File Retrieval");
-			string ini = Write("vss/srcsafe.ini", "Data_Path = data\nUser = builder\n");
+			string ini = Write("vss/srcsafe.ini", "Data_Path = data\nUser = builder secret\n");
 			Write("vss/Web/Default.aspx", "from vss");
 			Write("vss/Web/images/logo.gif", "gif");
 			Form dialog = Configure<Form>(vss, SiteProfile("Site"));
