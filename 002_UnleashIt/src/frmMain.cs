@@ -3173,10 +3173,6 @@ namespace UnleashIt {
 								break;
 							}
 						}
-						catch (ThreadAbortException) {
-							// CancelCopy aborts this thread: that is the cancel, not an error of the plugin.
-							throw;
-						}
 						catch (Exception e) {
 							MessageBox.Show("Error executing plugin:\n\n" + e.Message, "Error in Plugin", MessageBoxButtons.OK, MessageBoxIcon.Error);
 							CancelCopy();

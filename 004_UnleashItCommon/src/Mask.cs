@@ -47,13 +47,11 @@ namespace UnleashIt.Common
 		public string ItemMask
 		{
 			get { return m_itemMask; }
-			set { m_itemMask = value; }
 		}
 
 		public bool IsSelected
 		{
 			get { return m_isSelected; }
-			set { m_isSelected = value; }
 		}
 
 		#endregion

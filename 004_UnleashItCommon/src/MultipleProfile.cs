@@ -49,7 +49,6 @@ namespace UnleashIt.Common
 		public string ProfileName
 		{
 			get { return m_profileName; }
-			set { m_profileName = value; }
 		}
 
 		public bool IsDefaultProfile

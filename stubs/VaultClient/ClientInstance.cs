@@ -16,8 +16,7 @@ namespace VaultClientNetLib
 	{
 		public enum AccessLevelType
 		{
-			Client,
-			Admin
+			Client
 		}
 
 		private string m_username;

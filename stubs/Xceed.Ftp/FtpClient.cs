@@ -65,7 +65,6 @@ namespace Xceed.Ftp
 
 		public bool PassiveTransfer
 		{
-			get { return m_passiveTransfer; }
 			set { m_passiveTransfer = value; }
 		}
 

@@ -952,7 +952,7 @@ namespace UnleashIt.AddIn.Gui
 				this.Invoke(i, new object[] { m_transfer.FilesToCopy.Count });
 				Trace.WriteLine("------ Deploying Files ------");
 				Trace.WriteLine("");
-				// LoadActiveProfile always sets LastUsedSource to SourceAddIn, so this dialog
+				// LoadActiveProfile always sets LastUsedSource to VisualStudioProject, so this dialog
 				// takes the else branch, which passes the build configuration.
 				if (m_config.ActiveProfile.LastUsedSource == SourceType.SourceSolution)
 				{

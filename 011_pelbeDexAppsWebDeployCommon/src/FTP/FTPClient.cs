@@ -106,7 +106,7 @@ namespace pelbeDex.Apps.WebDeploy.Common.FTP
 		/// <summary>The names of the directories in the current remote directory.</summary>
 		public string[] Dir(bool directories)
 		{
-			return List(directories ? FtpObjectType.Directory : FtpObjectType.File);
+			return List(FtpObjectType.Directory);
 		}
 
 		private string[] List(FtpObjectType type)
