@@ -48,6 +48,14 @@ namespace UnleashIt.Tests
 			Gui.WaitFor(() => Gui.Field<StatusBar>(m_main, "sbInformation").Text.StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
 		}
 
+		/// <summary>Clicks OK in the active profile's dialog and waits until the main window has reloaded the profile.</summary>
+		protected void SaveActiveProfile(Form configure)
+		{
+			object menu = Gui.Ui(() => Gui.Field(m_main, "m_profilesConfig"));
+			Gui.Click(configure, "btnOK");
+			Gui.WaitFor(() => Gui.Field(m_main, "m_profilesConfig") != menu, "the reloaded profile");
+		}
+
 		/// <summary>Clicks a menu item of the main menu bar, by the texts of its path.</summary>
 		protected void Menu(params string[] path)
 		{
@@ -384,8 +392,7 @@ namespace UnleashIt.Tests
 					Gui.Type(configure, "tbFtpRemoteFolder", folder);
 					Gui.Click(configure, "btnAddFtp");
 				}
-				Gui.Click(configure, "btnOK");
-				Gui.WaitFor(() => !configure.Visible, "the dialog to close");
+				SaveActiveProfile(configure);
 				Set("tbSourceDirectory", site);
 				Check("rbDestinationFTP");
 				Gui.Ui(() => Gui.Field<ComboBox>(m_main, "cbDestinationFTP").SelectedIndex = 1);

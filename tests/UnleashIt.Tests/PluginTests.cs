@@ -160,8 +160,7 @@ namespace UnleashIt.Tests
 			Gui.Click(exclude, "btnAddFile");
 			Gui.Click(exclude, "btnOK");
 			Gui.WaitFor(() => !exclude.Visible, "the plug-in's dialog to close");
-			Gui.Click(configure, "btnOK");
-			Gui.WaitFor(() => !configure.Visible, "the profile's dialog to close");
+			SaveActiveProfile(configure);
 			Set("tbSourceDirectory", site);
 			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
 
