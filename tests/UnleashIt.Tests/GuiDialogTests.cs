@@ -20,11 +20,6 @@ namespace UnleashIt.Tests
 			Gui.Ui(() => Gui.Field<CheckBox>(form, field).Checked = value);
 		}
 
-		private static void Tab(Form form, string tab)
-		{
-			Gui.Ui(() => Gui.Field<TabControl>(form, "tabProfile").SelectedTab = Gui.Field<TabPage>(form, tab));
-		}
-
 		[Fact]
 		public void ANewProfileIsConfiguredWithMasksAndAnFtpProfileAndItsNameIsChecked()
 		{
@@ -73,8 +68,7 @@ namespace UnleashIt.Tests
 		public void TheActiveProfileIsEditedFromTheToolbar()
 		{
 			Start();
-			Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
-			frmConfigureProfile configure = Gui.WaitForForm<frmConfigureProfile>();
+			frmConfigureProfile configure = EditActiveProfile();
 			Assert.Equal("Quick Deploy Profile", Gui.Ui(() => Gui.Field<TextBox>(configure, "tbName").Text));
 			Assert.Equal(11, Gui.Ui(() => Gui.Field<CheckedListBox>(configure, "clbFileMasks").Items.Count));
 

@@ -45,7 +45,25 @@ namespace UnleashIt.Tests
 		protected void Deploy()
 		{
 			Gui.Click(m_main, "btnDeploy");
+			WaitForDeployment();
+		}
+
+		/// <summary>Waits for a deployment, however it was started, to end.</summary>
+		protected void WaitForDeployment()
+		{
 			Gui.WaitFor(() => Gui.Field<StatusBar>(m_main, "sbInformation").Text.StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+		}
+
+		/// <summary>Opens the active profile's dialog from the toolbar.</summary>
+		protected frmConfigureProfile EditActiveProfile()
+		{
+			Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
+			return Gui.WaitForForm<frmConfigureProfile>();
+		}
+
+		protected static void Tab(Form form, string tab)
+		{
+			Gui.Ui(() => Gui.Field<TabControl>(form, "tabProfile").SelectedTab = Gui.Field<TabPage>(form, tab));
 		}
 
 		/// <summary>Clicks OK in the active profile's dialog and waits until the main window has reloaded the profile.</summary>
@@ -187,7 +205,7 @@ namespace UnleashIt.Tests
 				Message key = Message.Create(m_main.Handle, 0x100, (IntPtr)Keys.F5, IntPtr.Zero);
 				typeof(Form).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(m_main, new object[] { key, Keys.F5 });
 			});
-			Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+			WaitForDeployment();
 
 			using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = new ICSharpCode.SharpZipLib.Zip.ZipFile(Path.Combine(Root, "site.zip")))
 				Assert.Equal(2, (int)zip.Count);
@@ -366,7 +384,7 @@ namespace UnleashIt.Tests
 			Start();
 
 			Gui.Post(() => Gui.Field<MenuItem>(m_main, "mnuDeploy").MenuItems.Cast<MenuItem>().First(i => i.Text == "Site").PerformClick());
-			Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+			WaitForDeployment();
 
 			Assert.True(File.Exists(Path.Combine(Root, "tray", "Default.aspx")));
 			Assert.Equal("Site", Gui.Ui(() => Gui.Field<ComboBox>(m_main, "m_cbProfiles").Text));
@@ -379,9 +397,8 @@ namespace UnleashIt.Tests
 			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
 			{
 				Start();
-				Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
-				frmConfigureProfile configure = Gui.WaitForForm<frmConfigureProfile>();
-				Gui.Ui(() => Gui.Field<TabControl>(configure, "tabProfile").SelectedTab = Gui.Field<TabPage>(configure, "tabFtp"));
+				frmConfigureProfile configure = EditActiveProfile();
+				Tab(configure, "tabFtp");
 				foreach (string folder in new[] { "a", "b" })
 				{
 					Gui.Type(configure, "tbFtpName", "Ftp" + folder);
@@ -400,7 +417,7 @@ namespace UnleashIt.Tests
 				Gui.WaitFor(() => !Gui.Field<Button>(m_main, "btnSave").Enabled, "the save");
 
 				Gui.Post(() => Gui.Field<MenuItem>(m_main, "mnuDeploy").MenuItems.Cast<MenuItem>().First(i => i.Text == "Quick Deploy Profile").PerformClick());
-				Gui.WaitFor(() => Status().StartsWith("Finished deployment") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the deployment");
+				WaitForDeployment();
 
 				Assert.True(File.Exists(Path.Combine(server.Folder, "b", "Default.aspx")));
 				Assert.False(Directory.Exists(Path.Combine(server.Folder, "a")));

@@ -145,9 +145,8 @@ namespace UnleashIt.Tests
 			Start();
 
 			// the plug-in is activated and configured from the profile's dialog
-			Gui.Post(() => ((Reflector.UserInterface.CommandBarButton)Gui.Field(m_main, "m_editProfile")).PerformClick());
-			Form configure = Gui.WaitForForm<frmConfigureProfile>();
-			Gui.Ui(() => Gui.Field<TabControl>(configure, "tabProfile").SelectedTab = Gui.Field<TabPage>(configure, "tabPlugins"));
+			Form configure = EditActiveProfile();
+			Tab(configure, "tabPlugins");
 			Gui.Ui(delegate
 			{
 				CheckedListBox plugins = Gui.Field<CheckedListBox>(configure, "clbPlugins");

@@ -101,11 +101,6 @@ namespace UnleashIt.Tests
 			Assert.True(File.Exists(Path.Combine(dest, "images", "logo.gif")));
 		}
 
-		private static FtpProfile Ftp(FtpServer server, string remoteFolder, bool passive)
-		{
-			return new FtpProfile("Local", "127.0.0.1", FtpServer.User, FtpServer.Password, remoteFolder, server.Port, passive);
-		}
-
 		[Fact]
 		public void FtpBackupThenRestoreAfterADeploy()
 		{
@@ -114,7 +109,7 @@ namespace UnleashIt.Tests
 			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
 			{
 				Write("ftp/www/Default.aspx", "live");
-				FtpTransfer transfer = new FtpTransfer(Masks("*.aspx", "*.gif"), Masks("_vti_*"), Ftp(server, "www", true));
+				FtpTransfer transfer = new FtpTransfer(Masks("*.aspx", "*.gif"), Masks("_vti_*"), new FtpProfile("Local", "127.0.0.1", FtpServer.User, FtpServer.Password, "www", server.Port, true));
 				transfer.RetrieveFolders(site);
 				transfer.RetrieveFiles(site);
 
