@@ -236,9 +236,8 @@ namespace UnleashIt.Common
 			obj[3] = appVersion.Build;
 			obj[4] = appVersion.Revision;
 			string updateVersion = "";
-			string appVersionString = "";
 			string updateNotes = "";
-			TimeSpan ts = m_lastUpdateCheck.Subtract(DateTime.Today);
+			TimeSpan ts = m_lastUpdateCheck.Date.Subtract(DateTime.Today);
 			if (ts.Days < 0 || forceCheck)
 			{			
 				m_lastUpdateCheck = DateTime.Now;
@@ -260,11 +259,7 @@ namespace UnleashIt.Common
 								updateNotes = GetUpdateNotes(node);
 						}
 
-						string[] appVersionArray = updateVersion.Split('.');
-						appVersionString = appVersionArray[0] + appVersionArray[1] + appVersionArray[2] + appVersionArray[3];
-						string currentVersionString = obj[1].ToString() + obj[2].ToString() + obj[3].ToString() + obj[4].ToString();
-
-						if (int.Parse(appVersionString) > int.Parse(currentVersionString))
+						if (new Version(updateVersion) > appVersion)
 						{
 							if (MessageBox.Show("There is a newer version of Unleash It. Would you like to download it now?\n\nUpdate Notes:\n" + updateNotes, "New Update Available", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
 							{
@@ -274,14 +269,16 @@ namespace UnleashIt.Common
 									Process p = new Process();
 									p.StartInfo.RedirectStandardOutput = false;
 									p.StartInfo.CreateNoWindow = false;
-									p.StartInfo.Arguments = updateUrl;
+									p.StartInfo.Arguments = "\"" + updateUrl.Replace("\"", "") + "\"";
 									p.StartInfo.FileName = downloaderPath;
 									p.Start();
 									return(DialogResult.Yes);
 								}
 								else
 								{
-									Process.Start(updateUrl);
+									//only a web address is opened: the update document names no program to run
+									if (updateUrl.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || updateUrl.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+										Process.Start(updateUrl);
 									return(DialogResult.Yes);
 								}								
 							}
@@ -354,16 +351,12 @@ namespace UnleashIt.Common
 					}
 				}
 
-				if (!quickDeployProfileFound)
-					CreateQuickDeployProfile();
-
 				//now load any multiple profiles
 				LoadMultipleProfileData();
 			}
 			else
 			{
-				m_configExists = true;
-				CreateQuickDeployProfile();
+				m_configExists = false;
 			}
 
 			//now load the config
@@ -441,10 +434,16 @@ namespace UnleashIt.Common
 				m_forceSaveMasks = false;
 			}
 
+			//made and saved only now, so that the save keeps the settings and multiple profiles just read
+			if (!quickDeployProfileFound)
+				CreateQuickDeployProfile();
+
 			//watch the file for changes
 			string appPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\" + CONFIG_DIR;
 			if (Directory.Exists(appPath))
 			{
+				if (m_fsw != null)
+					m_fsw.Dispose();
 				m_fsw = new FileSystemWatcher(appPath, PROFILES_FILE_NAME);
 				m_fsw.NotifyFilter = NotifyFilters.LastWrite;
 				m_fsw.Changed += new FileSystemEventHandler(ProfileConfigurationFile_Changed);
@@ -604,7 +603,7 @@ namespace UnleashIt.Common
 
 		void CreateQuickDeployProfile()
 		{			
-			Profile p = new Profile("Quick Deploy Profile", true, false, false, true, 
+			Profile p = new Profile("Quick Deploy Profile", m_activeProfile < 0, false, false, true, 
 				true, "", true, true, false, 
 				false, false, "", "", "", "", "");
 			
@@ -621,9 +620,11 @@ namespace UnleashIt.Common
 			p.FileMasks.Add(new Mask("*.js", true));			
 			p.FoldersToExcludeMasks.Add(new Mask("_vti_*", true));
 			p.FoldersToExcludeMasks.Add(new Mask("_private", true));
-			m_profiles.Add(p);
+			int index = m_profiles.Add(p);
 			SaveConfig();
-			m_activeProfile = 0;			
+			//a stored default stays the active profile
+			if (m_activeProfile < 0)
+				m_activeProfile = index;
 		}
 
 		

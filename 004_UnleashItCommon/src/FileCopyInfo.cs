@@ -81,5 +81,17 @@ namespace UnleashIt.Common
 		}
 
 		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// The path: FileCopyInfoList compares an item through its ToString, so an element finds itself.
+		/// </summary>
+		public override string ToString()
+		{
+			return m_path;
+		}
+
+		#endregion
 	}
 }

@@ -52,5 +52,17 @@ namespace UnleashIt.Common
 		}
 
 		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// The path: FolderCopyInfoList compares an item through its ToString, so an element finds itself.
+		/// </summary>
+		public override string ToString()
+		{
+			return m_path;
+		}
+
+		#endregion
 	}
 }

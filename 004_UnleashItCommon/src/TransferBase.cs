@@ -276,9 +276,8 @@ namespace UnleashIt.Common
 			bool found = false;
 			foreach (string item in config.BuildActions)
 			{
-				// A missing BuildAction attribute makes action null, and action.Replace then
-				// throws.
-				if (item.Replace(" ", "").ToLower() == action.Replace(" ", "").ToLower())
+				// A file without a BuildAction attribute has none of the listed build actions.
+				if (action != null && item.Replace(" ", "").ToLower() == action.Replace(" ", "").ToLower())
 				{
 					found = true;
 					break;
@@ -432,10 +431,8 @@ namespace UnleashIt.Common
 						{
 							if (xml.LocalName.ToLower() == "config")
 							{
-								// GetAttribute returns null when the attribute is absent, and
-								// ToLower then throws. The catch below ends the whole scan, so any
-								// elements after that point are skipped.
-								if (xml.GetAttribute("Name").ToLower() == vsProjectConfig.ToLower())
+								// A config without a name is passed over: it names none.
+								if (String.Compare(xml.GetAttribute("Name"), vsProjectConfig, true) == 0)
 								{
 									string configPath = xml.GetAttribute("OutputPath");
 									// The output folder is added only once, and only when none of
@@ -556,7 +553,7 @@ namespace UnleashIt.Common
 						{
 							if (xml.LocalName.ToLower() == "config")
 							{
-								if (xml.GetAttribute("Name").ToLower() == vsProjectConfig.ToLower())
+								if (String.Compare(xml.GetAttribute("Name"), vsProjectConfig, true) == 0)
 								{
 									string configPath = xml.GetAttribute("OutputPath");
 									// Files in the output folder are checked against the file

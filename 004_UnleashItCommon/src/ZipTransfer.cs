@@ -35,60 +35,72 @@ namespace UnleashIt.Common
 			ZipOutputStream zipOutputStream = new ZipOutputStream(File.Create(destination));
 			zipOutputStream.SetLevel(5);
 			
-			foreach (FileCopyInfo fileInfo in this.FilesToCopy)
+			//the archive is finished and closed even when a cancel aborts this thread
+			try
 			{
-				try
+				foreach (FileCopyInfo fileInfo in this.FilesToCopy)
 				{
-					OnFileStartCopying(new FileTransferEventArgs(fileInfo, false));
-					
-					FileStream fileStream = File.Open(fileInfo.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
-					byte[] bytes = new byte[fileStream.Length];
-					fileStream.Read(bytes, 0, bytes.Length);
-
-					string fileName = fileInfo.Path.Replace(source, "");
-					
-					//make sure the zip filename doesn't start with a backslash
-					if (fileName.StartsWith("\\"))
+					FileStream fileStream = null;
+					try
 					{
-						fileName = fileName.Substring(1);
+						OnFileStartCopying(new FileTransferEventArgs(fileInfo, false));
+						
+						fileStream = File.Open(fileInfo.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
+						byte[] bytes = new byte[fileStream.Length];
+						fileStream.Read(bytes, 0, bytes.Length);
+
+						string fileName = fileInfo.Path.Replace(source, "");
+						
+						//make sure the zip filename doesn't start with a backslash
+						if (fileName.StartsWith("\\"))
+						{
+							fileName = fileName.Substring(1);
+						}
+
+						//zip requires '/' instead of '\\' in the names
+						fileName = fileName.Replace("\\", "/");
+						
+						ZipEntry entry = new ZipEntry(fileName);
+						entry.DateTime = fileInfo.LastModDate;
+						entry.Size = fileStream.Length;
+						fileStream.Close();
+						
+						crc32.Reset();
+						crc32.Update(bytes);
+						entry.Crc = crc32.Value;
+						
+						zipOutputStream.PutNextEntry(entry);
+						
+						zipOutputStream.Write(bytes, 0, bytes.Length);
+
+						this.CopiedFiles.Add(fileInfo);
+						
+						OnFileCopied(new FileTransferEventArgs(fileInfo, true));
+
+						System.Diagnostics.Trace.WriteLine("Wrote \"" + fileInfo.Path + "\" to the zip file");
 					}
-
-					//zip requires '/' instead of '\\' in the names
-					fileName = fileName.Replace("\\", "/");
-					
-					ZipEntry entry = new ZipEntry(fileName);
-					entry.DateTime = fileInfo.LastModDate;
-					entry.Size = fileStream.Length;
-					fileStream.Close();
-					
-					crc32.Reset();
-					crc32.Update(bytes);
-					entry.Crc = crc32.Value;
-					
-					zipOutputStream.PutNextEntry(entry);
-					
-					zipOutputStream.Write(bytes, 0, bytes.Length);
-
-					this.CopiedFiles.Add(fileInfo);
-					
-					OnFileCopied(new FileTransferEventArgs(fileInfo, true));
-
-					System.Diagnostics.Trace.WriteLine("Wrote \"" + fileInfo.Path + "\" to the zip file");
-				}
-				catch (System.Threading.ThreadAbortException)
-				{
-				}
-				catch (Exception e)
-				{
-					System.Diagnostics.Trace.WriteLine("Failed to write \"" + fileInfo.Path + "\" to the zip file");
-					this.FailedFiles.Add(new FileFailInfo(fileInfo.FileName, fileInfo.Path, e.Message));
+					catch (System.Threading.ThreadAbortException)
+					{
+					}
+					catch (Exception e)
+					{
+						System.Diagnostics.Trace.WriteLine("Failed to write \"" + fileInfo.Path + "\" to the zip file");
+						this.FailedFiles.Add(new FileFailInfo(fileInfo.FileName, fileInfo.Path, e.Message));
+					}
+					finally
+					{
+						if (fileStream != null)
+							fileStream.Close();
+					}
 				}
 			}
-			
-			zipOutputStream.Finish();
-			
-			zipOutputStream.Close();
-			zipOutputStream = null;
+			finally
+			{
+				zipOutputStream.Finish();
+				
+				zipOutputStream.Close();
+				zipOutputStream = null;
+			}
 		}
 
 		protected override void TraverseForTransfer(string source, string vsProjectConfig, string destination, bool overwriteOlderOnly, bool copyEmptyDirectories)

@@ -24,6 +24,19 @@ namespace UnleashIt.Tests
 		}
 
 		[Fact]
+		public void SettingsSavedBeforeAreReadBeforeTheQuickDeployProfileIsMadeAndSaved()
+		{
+			Write("config/UnleashIt/UnleashItConfig.xml", "<UnleashIt><MinimizeToNotification>True</MinimizeToNotification><EnablePlugins>False</EnablePlugins></UnleashIt>");
+
+			Config config = new Config();
+
+			Assert.Equal("Quick Deploy Profile", config.ActiveProfile.ProfileName);
+			Assert.True(config.MinimizeToNotification);
+			Assert.False(config.EnablePlugins);
+			Assert.False(new Config().EnablePlugins);
+		}
+
+		[Fact]
 		public void SaveThenLoadKeepsProfilesMasksFtpPluginsMultipleProfilesAndOptions()
 		{
 			Config config = new Config();

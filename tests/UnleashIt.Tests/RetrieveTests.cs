@@ -71,6 +71,8 @@ namespace UnleashIt.Tests
 			// Styles is excluded, Compile is not a build action the config deploys, and the
 			// output folder's files need only match a mask.
 			Assert.Equal(new[] { "Default.aspx", "Web.dll" }, Names(transfer.FilesToCopy));
+			// a folder is found as its path is
+			Assert.Equal(0, ((System.Collections.IList)transfer.FoldersToInclude).IndexOf(transfer.FoldersToInclude[0]));
 		}
 
 		[Fact]
