@@ -78,6 +78,10 @@ namespace UnleashIt.Plugins.SourceControl
             } catch (Exception) {
                 // A bare throw keeps the original stack trace of the VSS error.
                 throw;
+            } finally {
+                if (db != null) {
+                    db.Close();
+                }
             }
             return success;
         }

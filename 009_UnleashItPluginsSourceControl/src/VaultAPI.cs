@@ -31,10 +31,11 @@ namespace UnleashIt.Plugins.SourceControl
             }
             else if (sslEnabled && !server.ToLower().StartsWith("https://"))
             {
-                server = server.Replace("http://", "https://");
+                server = "https://" + server.Substring("http://".Length);
             }
             // The suffix test ignores case, so "/vaultservice" already present is not doubled; a
-            // trailing slash would still get "/VaultService" appended.
+            // trailing slash is dropped first.
+            server = server.TrimEnd('/');
             if (!server.ToLower().EndsWith("/vaultservice"))
             {
                 server += @"/VaultService";
@@ -74,6 +75,7 @@ namespace UnleashIt.Plugins.SourceControl
         public static void FindRepository(ClientInstance client, string repositoryName)
         {
             VaultRepositoryInfo[] zRepositories = null;
+            bool found = false;
             client.ListRepositories(ref zRepositories);
             foreach (VaultRepositoryInfo repo in zRepositories)
             { 
@@ -81,13 +83,13 @@ namespace UnleashIt.Plugins.SourceControl
                 if (string.Compare(repo.RepName, repositoryName, true) == 0)
                 {
                     client.SetActiveRepositoryID(repo.RepID, client.Connection.Username, repo.UniqueRepID, true, true);
+                    found = true;
                     break;
                 }
             }
 
-            // Not finding a name is detected through ActiveRepositoryID staying -1, not through
-            // the loop, so an earlier active repository would mask a miss.
-            if (client.ActiveRepositoryID == -1)
+            // A miss is told by the loop, so an earlier active repository does not mask it.
+            if (!found)
             {
                 throw new Exception(String.Format("Repository {0} not found", repositoryName));
             }

@@ -130,15 +130,20 @@ namespace UnleashIt.Plugins.SourceControl
                 // Set the working folder
                 vaultClient.TreeCache.SetWorkingFolder(this.m_folderPath, sourcePath);
 
-                // Get the latest contents from the server
-                vaultClient.Get(vaultProject, true, true
-                    , VaultClientOperationsLib.MakeWritableType.MakeWritable_All   // Make working copy read/write
-                    , VaultClientOperationsLib.SetFileTimeType.SetFileTime_Checkin // Use unmodified file time
-                    , VaultClientOperationsLib.MergeType.NoMerge
-                    , null);
-
-                // Restore the working folder
-                vaultClient.TreeCache.SetWorkingFolder(this.m_folderPath, workingFolder);
+                try
+                {
+                    // Get the latest contents from the server
+                    vaultClient.Get(vaultProject, true, true
+                        , VaultClientOperationsLib.MakeWritableType.MakeWritable_All   // Make working copy read/write
+                        , VaultClientOperationsLib.SetFileTimeType.SetFileTime_Checkin // Use unmodified file time
+                        , VaultClientOperationsLib.MergeType.NoMerge
+                        , null);
+                }
+                finally
+                {
+                    // Restore the working folder, whether the get went through or not
+                    vaultClient.TreeCache.SetWorkingFolder(this.m_folderPath, workingFolder);
+                }
             }
             catch (Exception)
             {

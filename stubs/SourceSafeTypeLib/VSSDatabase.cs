@@ -48,6 +48,12 @@ namespace SourceSafeTypeLib
 			m_folder = Path.GetDirectoryName(Path.GetFullPath(srcSafeIni));
 		}
 
+		/// <summary>Ends the session: the database must be opened again before its items are read.</summary>
+		public void Close()
+		{
+			m_folder = null;
+		}
+
 		public IVSSItem get_VSSItem(string spec, bool deleted)
 		{
 			string folder = Path.Combine(m_folder, spec.TrimStart('$').Trim('/').Replace('/', Path.DirectorySeparatorChar));

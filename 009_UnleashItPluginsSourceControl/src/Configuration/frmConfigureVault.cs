@@ -304,6 +304,7 @@ namespace UnleashIt.Plugins.SourceControl.Configuration {
 			if ( frm.ShowDialog( this ) == DialogResult.OK ) {
 				this.tbRepository.Text = frm.Repository;
 			}
+			frm.Dispose();
 			this.grpServerInfo.Enabled = true;
 			this.grpRepository.Enabled = true;
 			this.btnOK.Enabled = true;
