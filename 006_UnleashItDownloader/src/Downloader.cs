@@ -12,6 +12,7 @@ namespace UnleashIt.Downloader
 		private System.Windows.Forms.Label lblDownloadMessage;
 		private System.Windows.Forms.GroupBox grpProgres;
 		public delegate void DownloadDelegate();
+		private delegate void MessageDelegate(string message);
 		private Skybound.VisualStyles.VisualStyleProvider visualStyleProvider1;
 		private System.Windows.Forms.ProgressBar pbStatus;
 		private System.Windows.Forms.Label lblMessage;
@@ -113,7 +114,7 @@ namespace UnleashIt.Downloader
 			client.FileTransferStatus += new FileTransferStatusEventHandler(ftp_FileTransferStatus);
 			try
 			{
-				this.lblMessage.Text = "Connecting to downloads.example...";
+				SetMessage("Connecting to downloads.example...");
 				client.Connect("downloads.example");
 				client.Login("downloaduser", "<ftp-password>");
 				client.ReceiveFile("UnleashIt.zip", tempFile);		
@@ -127,15 +128,15 @@ namespace UnleashIt.Downloader
 			}
 			finally
 			{
-				this.lblMessage.Text = "Disconnecting from downloads.example...";
+				SetMessage("Disconnecting from downloads.example...");
 				client.Disconnect();
 			}
 
-			this.lblMessage.Text = "Unzipping setup file...";
+			SetMessage("Unzipping setup file...");
 			UnzipFile(tempFile);
 			System.IO.File.Delete(tempFile);
 
-			this.lblMessage.Text = "Launching setup file...";
+			SetMessage("Launching setup file...");
 			System.Diagnostics.Process.Start(tempFolder + @"\UnleashItSetup.exe");
 			this.Invoke(new DownloadDelegate(this.Close));
 		}
@@ -146,8 +147,25 @@ namespace UnleashIt.Downloader
 			this.Close();
 		}
 
+		/// <summary>
+		/// Shows a step of the download; the label belongs to the UI thread, and the download
+		/// thread hands the text over to it.
+		/// </summary>
+		private void SetMessage(string message)
+		{
+			if (this.InvokeRequired)
+				this.Invoke(new MessageDelegate(SetMessage), new object[] {message});
+			else
+				this.lblMessage.Text = message;
+		}
+
 		private void ftp_FileTransferStatus(object sender, FileTransferStatusEventArgs e)
 		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new FileTransferStatusEventHandler(ftp_FileTransferStatus), new object[] {sender, e});
+				return;
+			}
 			this.lblMessage.Text = "Downloading file: " + (e.BytesTransferred / 1000) + " KB of " + (e.BytesTotal / 1000) + " KB; " + (e.BytesPerSecond / 1000) + " KB/sec";
 			this.pbStatus.Value = (int)e.BytesPercent;
 		}
@@ -162,45 +180,55 @@ namespace UnleashIt.Downloader
 		private void UnzipFile(string fileName)
 		{
 			ZipInputStream s = new ZipInputStream(System.IO.File.OpenRead(fileName));
-			ZipEntry theEntry;
-			while ((theEntry = s.GetNextEntry()) != null)
+			try
 			{
-				string dirName = System.IO.Path.GetDirectoryName(theEntry.Name);
-				string fileNameOut = System.IO.Path.GetFileName(theEntry.Name);
-				string outFolder = System.IO.Path.GetDirectoryName(fileName);
-
-				if (dirName.Length > 0)
+				ZipEntry theEntry;
+				while ((theEntry = s.GetNextEntry()) != null)
 				{
-					outFolder += @"\" + dirName;
-					System.IO.Directory.CreateDirectory(outFolder);
-				}
+					string dirName = System.IO.Path.GetDirectoryName(theEntry.Name);
+					string fileNameOut = System.IO.Path.GetFileName(theEntry.Name);
+					string outFolder = System.IO.Path.GetDirectoryName(fileName);
 
-				if (fileNameOut != String.Empty)
-				{
-					outFolder += @"\" + fileNameOut;
-
-					System.IO.FileStream streamWriter = System.IO.File.Create(outFolder);
-
-					int size = 2048;
-					byte[] data = new byte[2048];
-					while (true)
+					if (dirName.Length > 0)
 					{
-						size = s.Read(data, 0, data.Length);
-						if (size > 0)
-						{
-							streamWriter.Write(data, 0, size);
-						}
-						else
-						{
-							break;
-						}
+						outFolder += @"\" + dirName;
+						System.IO.Directory.CreateDirectory(outFolder);
 					}
 
-					streamWriter.Close();
+					if (fileNameOut != String.Empty)
+					{
+						outFolder += @"\" + fileNameOut;
+
+						System.IO.FileStream streamWriter = System.IO.File.Create(outFolder);
+
+						try
+						{
+							int size = 2048;
+							byte[] data = new byte[2048];
+							while (true)
+							{
+								size = s.Read(data, 0, data.Length);
+								if (size > 0)
+								{
+									streamWriter.Write(data, 0, size);
+								}
+								else
+								{
+									break;
+								}
+							}
+						}
+						finally
+						{
+							streamWriter.Close();
+						}
+					}
 				}
 			}
-
-			s.Close();
+			finally
+			{
+				s.Close();
+			}
 		}
 	}
 

@@ -59,6 +59,8 @@ namespace UnleashIt.Tests
 			}
 			string hosts = File.ReadAllText("/etc/hosts");
 			File.AppendAllText("/etc/hosts", "\n127.0.0.1 " + Host + "\n");
+			// the download thread must leave the window's controls to the UI thread
+			Control.CheckForIllegalCrossThreadCalls = true;
 			try
 			{
 				using (FtpServer server = new FtpServer(served, 21, "downloaduser", "<ftp-password>"))
@@ -69,6 +71,7 @@ namespace UnleashIt.Tests
 			}
 			finally
 			{
+				Control.CheckForIllegalCrossThreadCalls = false;
 				File.WriteAllText("/etc/hosts", hosts);
 			}
 
