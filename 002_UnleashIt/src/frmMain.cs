@@ -171,7 +171,7 @@ namespace UnleashIt {
 
 			m_file.Items.AddSeparator();
 
-			m_fileExit = m_file.Items.AddButton("E&xit", new System.EventHandler(ExitApplication), Keys.Control | Keys.X);
+			m_fileExit = m_file.Items.AddButton("E&xit", new System.EventHandler(ExitApplication));
 
 			//
 			//	View Menu
@@ -1389,8 +1389,8 @@ namespace UnleashIt {
 		private void btnDestinationZipFile_Click(object sender, System.EventArgs e) {
 			sfd.Filter = "ZIP files (*.zip)|*.zip";
 			
-			if (btnDestinationZipFile.Text != "")
-				sfd.InitialDirectory = btnDestinationZipFile.Text;
+			if (tbDestinationZipFile.Text != "")
+				sfd.InitialDirectory = tbDestinationZipFile.Text;
 			
 			if (sfd.ShowDialog() == DialogResult.OK) {
 				tbDestinationZipFile.Text = sfd.FileName;
@@ -1565,7 +1565,7 @@ namespace UnleashIt {
 			if (!m_isCurrentlyDeploying) {
 				MessageBox.Show(this, "Your profile configuration settings were changed outside of this program. Click OK to reload your profiles now.", "Unleash It - Profiles Changed", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				m_config = new Config();
-				LoadProfiles();
+				SetupProfileReload();
 			}
 		}
 
@@ -2022,7 +2022,8 @@ namespace UnleashIt {
 						if (xmlTR.IsStartElement()) {
 							// Each <Config> element in the project file adds one entry, named by
 							// its Name attribute.
-							if (xmlTR.LocalName.ToLower() == "config") {
+							// A config without a name has nothing to show, and is passed over.
+							if (xmlTR.LocalName.ToLower() == "config" && xmlTR.GetAttribute("Name") != null) {
 								int idx = cbVSConfig.Items.Add(xmlTR.GetAttribute("Name"));
 							
 								// A saved config name wins. Without one, "Release" is picked by
@@ -2336,6 +2337,8 @@ namespace UnleashIt {
 					//	Start deployment process in a new Thread
 					//
 					m_deployThread = new Thread((ThreadStart)new DelegateAdapter(new DeploymentDelegate(StartDeployment), new object[] {sourceType, destType}));
+					// set here as well, so that a second click before the thread runs cancels rather than deploys again
+					m_isCurrentlyDeploying = true;
 					m_deployThread.Start();
 				}
 				else if (tabCtrlDeployment.SelectedTab == tabMultiple) {
@@ -2403,6 +2406,7 @@ namespace UnleashIt {
 			//	reset the orginal active profile...
 			//
 			m_config.SetActiveProfile(m_originalActiveProfile, false);
+			m_originalActiveProfile = null;
 		}
 		
 		/// <summary>
@@ -2470,27 +2474,30 @@ namespace UnleashIt {
 
 			LaunchStartDeploymentPlugins();
 			
-			if (m_config.ActiveProfile.PreDeployCommand.Trim().Length > 0) {
-				InformationTextDelegate infoText = new InformationTextDelegate(SetInformationMessage);
-				Invoke(infoText, new object[] {"Running pre-deploy command..."});
-
-				Trace.WriteLine("------ Running Pre-Deploy Command ------");
-				Trace.WriteLine("");
-
-				ProcessStartInfo cmd = new ProcessStartInfo(m_config.ActiveProfile.PreDeployCommand, m_config.ActiveProfile.PreDeployArguments);
-				cmd.CreateNoWindow = true;
-				cmd.UseShellExecute = true;
-				// UseShellExecute lets the command be a document or a registered file type as well
-				// as an exe. The deploy waits for it to exit before it scans any files.
-				Process process = Process.Start(cmd);
-				process.WaitForExit();
-
-				Trace.WriteLine("");
-				Trace.WriteLine("------ Finish Running Pre-Deploy Command ------");
-				Trace.WriteLine("");
-			}
-			
 			try {
+				if (m_config.ActiveProfile.PreDeployCommand.Trim().Length > 0) {
+					InformationTextDelegate preText = new InformationTextDelegate(SetInformationMessage);
+					Invoke(preText, new object[] {"Running pre-deploy command..."});
+
+					Trace.WriteLine("------ Running Pre-Deploy Command ------");
+					Trace.WriteLine("");
+
+					ProcessStartInfo cmd = new ProcessStartInfo(m_config.ActiveProfile.PreDeployCommand, m_config.ActiveProfile.PreDeployArguments);
+					cmd.CreateNoWindow = true;
+					cmd.UseShellExecute = true;
+					// UseShellExecute lets the command be a document or a registered file type as well
+					// as an exe. The deploy waits for it to exit before it scans any files.
+					// A command that cannot be started is an error of the deploy, and stops it. A document
+					// that an already running program opens gives no process to wait for.
+					Process process = Process.Start(cmd);
+					if (process != null)
+						process.WaitForExit();
+
+					Trace.WriteLine("");
+					Trace.WriteLine("------ Finish Running Pre-Deploy Command ------");
+					Trace.WriteLine("");
+				}
+				
 				Trace.WriteLine("------ Retrieving Folder Structure ------");
 				Trace.WriteLine("");
 				
@@ -2690,8 +2697,14 @@ namespace UnleashIt {
 				ProcessStartInfo postCmd = new ProcessStartInfo(m_config.ActiveProfile.PostDeployCommand, m_config.ActiveProfile.PostDeployArguments);
 				postCmd.CreateNoWindow = true;
 				postCmd.UseShellExecute = true;
-				Process postProcess = Process.Start(postCmd);
-				postProcess.WaitForExit();
+				try {
+					Process postProcess = Process.Start(postCmd);
+					if (postProcess != null)
+						postProcess.WaitForExit();
+				} catch (Exception e) {
+					Trace.WriteLine("****** ERROR: " + e.Message + " ******");
+					MessageBox.Show(this, e.Message, "General Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 
 				Trace.WriteLine("");
 				Trace.WriteLine("------ Finish Running Post-Deploy Command ------");
@@ -2735,6 +2748,7 @@ namespace UnleashIt {
 		}
 
 		private void EnableDisableMenuItems(bool enabled) {
+			Icon previousIcon = sysTrayIcon.Icon;
 			if (!enabled) {
 				btnDeploy.Image = UnleashIt.Images.Image.Stop;
 				btnDeploy.Text = "Cancel";
@@ -2759,6 +2773,8 @@ namespace UnleashIt {
 
 				sysTrayIcon.Icon = new Icon(Assembly.GetExecutingAssembly().GetManifestResourceStream("UnleashIt.UnleashIt.ico"));
 			}
+			if (previousIcon != null)
+				previousIcon.Dispose();
 
 			grpSource.Enabled = enabled;
 			grpDestination.Enabled = enabled;
@@ -2885,9 +2901,9 @@ namespace UnleashIt {
 
 			try {
 				// Polls every 500 ms until the deploy thread has aborted, stopped or never
-				// started. The restore must not touch the destination while the deploy thread may
-				// still be writing to it.
-				while ((m_deployThread.ThreadState & (System.Threading.ThreadState.Aborted | System.Threading.ThreadState.AbortRequested | System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Unstarted)) == 0) {
+				// started; an abort that is only requested may still be writing. The restore must
+				// not touch the destination while the deploy thread may still be writing to it.
+				while ((m_deployThread.ThreadState & (System.Threading.ThreadState.Aborted | System.Threading.ThreadState.Stopped | System.Threading.ThreadState.Unstarted)) == 0) {
 					Thread.Sleep(500);
 				}
 				
@@ -3011,6 +3027,15 @@ namespace UnleashIt {
 				// them only for zip destinations, so they are turned back on here.
 				Invoke(new MultipleDeployDelegate(this.ReEnableDeploy));
 			
+				//
+				//	A cancelled multiple deployment ends here, not where it resets the original
+				//	active profile
+				//
+				if (m_originalActiveProfile != null) {
+					m_config.SetActiveProfile(m_originalActiveProfile, false);
+					m_originalActiveProfile = null;
+				}
+
 				//
 				//	Reset flags
 				//
@@ -3219,11 +3244,13 @@ namespace UnleashIt {
 		}
 		
 		private void ReadUserSettings() {
+			IsolatedStorageFile isf = null;
+			IsolatedStorageFileStream isfs = null;
 			try {
 				// The store is scoped to the user and the assembly, so each Windows user keeps a
 				// separate window position.
-				IsolatedStorageFile	isf = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
-				IsolatedStorageFileStream isfs = new IsolatedStorageFileStream("UnleashIt-Settings.isf", FileMode.Open, isf);
+				isf = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
+				isfs = new IsolatedStorageFileStream("UnleashIt-Settings.isf", FileMode.Open, isf);
 			
 				BinaryReader reader = new BinaryReader(isfs);
 				// The settings file holds two Int32 values, X and then Y of the window position,
@@ -3245,12 +3272,13 @@ namespace UnleashIt {
 				}
 
 				Location = pLocation;
-			
-				if (isfs != null) isfs.Close();
-				if (isf != null) isf.Close();
 			}
 			catch (Exception e) {
 				Console.WriteLine(e.Message);
+			}
+			finally {
+				if (isfs != null) isfs.Close();
+				if (isf != null) isf.Close();
 			}
 		}
 

@@ -33,7 +33,7 @@ namespace UnleashIt
 				components.Dispose();
 			}
 
-            // StartProgressBar never ends on its own, so its thread is aborted here.
+            // StartProgressBar never ends on its own, so its thread is aborted here as well.
             if (m_progressThread != null)
             {
                 m_progressThread.Abort();
@@ -91,6 +91,7 @@ namespace UnleashIt
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Processing...";
             this.Load += new System.EventHandler(this.frmProcessing_Load);
+            this.Closed += new System.EventHandler(this.frmProcessing_Closed);
             this.ResumeLayout(false);
 
 		}
@@ -102,8 +103,16 @@ namespace UnleashIt
         
             pbStatus.Maximum = 100;
             m_progressThread = new System.Threading.Thread(new System.Threading.ThreadStart(StartProgressBar));
+            // The bar never keeps the program running by itself.
+            m_progressThread.IsBackground = true;
             m_progressThread.Start();
 
+        }
+
+        private void frmProcessing_Closed(object sender, System.EventArgs e)
+        {
+            // A dialog closed by its caller is only hidden, so the bar stops here, not at Dispose.
+            m_progressThread.Abort();
         }
 
         private void StartProgressBar()

@@ -324,6 +324,7 @@ namespace UnleashIt
             frmConfigureProfile profileForm = new frmConfigureProfile(m_config, (UnleashIt.Common.Profile)lbProfiles.SelectedItem);
             
             profileForm.ShowDialog();
+            profileForm.Dispose();
 
             // Reloading drops the selection, so the selection buttons are disabled to match.
             LoadProfiles();
@@ -340,6 +341,7 @@ namespace UnleashIt
             frmConfigureProfile profileForm = new frmConfigureProfile(m_config, null);
             
             profileForm.ShowDialog();
+            profileForm.Dispose();
 
             LoadProfiles();
 
@@ -421,6 +423,7 @@ namespace UnleashIt
                 frmConfigureProfile profileForm = new frmConfigureProfile(m_config, profile);
                 
                 d = profileForm.ShowDialog();
+                profileForm.Dispose();
 
                 if (d == DialogResult.OK)
                 {
@@ -460,6 +463,7 @@ namespace UnleashIt
                     m_config.Save();
                     MessageBox.Show(this, "Added file mask to the selected profiles successfully!", "Added to File Masks");
                 }
+                addMaskToProfiles.Dispose();
             }
         }
 
@@ -475,6 +479,7 @@ namespace UnleashIt
                     m_config.Save();
                     MessageBox.Show(this, "Added folders to exclude mask to the selected profiles successfully!", "Added to Folders to Exclude Masks");
                 }
+                addMaskToProfiles.Dispose();
             }
         }
 
@@ -487,6 +492,7 @@ namespace UnleashIt
                 m_config.Save();
                 MessageBox.Show(this, "Removed file masks from the selected profiles!", "Removed File Masks");
             }
+            listOfMasks.Dispose();
         }
 
         private void btnRemoveFolderMasks_Click(object sender, System.EventArgs e)
@@ -497,6 +503,7 @@ namespace UnleashIt
                 m_config.Save();
                 MessageBox.Show(this, "Removed folders to exclude masks from the selected profiles!", "Removed Folders to Exclude Masks");
             }
+            listOfMasks.Dispose();
         }
         #endregion
     }

@@ -212,6 +212,21 @@ namespace UnleashIt.Tests
 		}
 
 		[Fact]
+		public void CtrlXIsLeftToTheTextBoxes()
+		{
+			Start();
+
+			bool handled = Gui.Ui(delegate
+			{
+				Message key = Message.Create(m_main.Handle, 0x100, (IntPtr)(Keys.Control | Keys.X), IntPtr.Zero);
+				return (bool)typeof(Form).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(m_main, new object[] { key, Keys.Control | Keys.X });
+			});
+
+			Assert.False(handled);
+			Assert.True(Gui.Ui(() => m_main.Visible));
+		}
+
+		[Fact]
 		public void AnEmptyOrInvalidFieldIsReported()
 		{
 			Start();
@@ -247,6 +262,22 @@ namespace UnleashIt.Tests
 			Assert.Contains("Default.aspx", File.ReadAllText(Path.Combine(Root, "post.txt")));
 			Assert.Contains("Unleash It Deployment", File.ReadAllText(Path.Combine(Root, "deploy.log")));
 			Assert.Equal(2, Gui.Ui(() => Gui.Field<ProgressBar>(m_main, "m_progress").Maximum));
+		}
+
+		[Fact]
+		public void APreDeployCommandThatCannotStartIsAnErrorAndTheWindowIsFreedAgain()
+		{
+			string site = MakeSite();
+			SaveProfileSettings(p => p.PreDeployCommand = Path.Combine(Root, "missing.sh"));
+			Start();
+			Set("tbSourceDirectory", site);
+			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
+
+			Gui.Click(m_main, "btnDeploy");
+
+			Assert.NotEmpty(Gui.Answer());
+			Gui.WaitFor(() => Status() == "Finished deployment" && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying") && Gui.Field<Button>(m_main, "btnDeploy").Text == "Deploy", "the window to be freed");
+			Assert.False(Directory.Exists(Path.Combine(Root, "dest")));
 		}
 
 		[Fact]
@@ -459,6 +490,36 @@ namespace UnleashIt.Tests
 				Assert.False(File.Exists(Path.Combine(Root, "dest", "Default.aspx")));
 				// the cancel is no error of the plug-in: no message box holds the deploy thread
 				Gui.WaitFor(() => !Gui.Field<System.Threading.Thread>(m_main, "m_deployThread").IsAlive, "the deploy thread to end", 5);
+			}
+			finally
+			{
+				Directory.Delete(Path.Combine(Application.StartupPath, "Plugins"), true);
+			}
+		}
+
+		[Fact]
+		public void ACancelledMultipleDeploymentGivesBackTheActiveProfile()
+		{
+			MakeSite();
+			Config config = new Config();
+			ReadyProfile(config, "First", "one").ActivePlugins.Add(RecordingPlugin.PluginID);
+			MultipleProfile first = new MultipleProfile("Cancelled");
+			first.SelectedProfiles.Add(config.Profiles[config.Profiles.IndexOf("First")]);
+			config.MultipleProfiles.Add(first);
+			config.EnablePlugins = true;
+			config.Save();
+			InstallRecordingPlugin("Pre");
+			try
+			{
+				Start();
+				Menu("View", "Multiple Profile Deployment");
+				Gui.Ui(() => Gui.Field<ComboBox>(m_main, "ddlMultipleProfiles").SelectedIndex = 0);
+				Gui.WaitFor(() => Gui.Field<ListBox>(m_main, "lbToBeDeployed").Items.Count == 1, "the chosen profile");
+
+				Gui.Click(m_main, "btnDeployMultiple");
+
+				Gui.WaitFor(() => Status().StartsWith("Cancelled by user") && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying"), "the cancelled deployment");
+				Assert.Equal("Quick Deploy Profile", Gui.Ui(() => Gui.Field<Config>(m_main, "m_config").ActiveProfile.ProfileName));
 			}
 			finally
 			{
