@@ -114,6 +114,26 @@ namespace UnleashIt.Tests
 		}
 
 		[Fact]
+		public void APreOrPostDeployCommandThatCannotStartIsAnErrorAndTheDialogIsFreedAgain()
+		{
+			Config config = new Config();
+			config.Profiles[0].PreDeployCommand = Path.Combine(Root, "missing.sh");
+			config.Save();
+			frmDeploy deploy = OpenDeploy();
+			Gui.Ui(() => Gui.Field<RadioButton>(deploy, "rbDestinationDirectory").Checked = true);
+			Gui.Ui(() => Gui.Field<TextBox>(deploy, "tbDestinationDirectory").Text = Path.Combine(Root, "dest"));
+			foreach (bool pre in new[] { true, false })
+			{
+				Gui.Click(deploy, "btnDeploy");
+
+				Assert.NotEmpty(Gui.Answer());
+				Gui.WaitFor(() => Gui.Field<Label>(deploy, "lblInfo").Text == "Finished deployment" && Gui.Field<Button>(deploy, "btnClose").Enabled, "the dialog to be freed");
+				Assert.Equal(!pre, File.Exists(Path.Combine(Root, "dest", "bin", "Web.dll")));
+				Gui.Ui(delegate { Profile profile = Gui.Field<Config>(deploy, "m_config").ActiveProfile; profile.PostDeployCommand = profile.PreDeployCommand; profile.PreDeployCommand = ""; });
+			}
+		}
+
+		[Fact]
 		public void CancelDuringADeployRestoresTheBackup()
 		{
 			for (int i = 0; i < 2000; i++)

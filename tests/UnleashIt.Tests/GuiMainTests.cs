@@ -265,7 +265,7 @@ namespace UnleashIt.Tests
 		}
 
 		[Fact]
-		public void APreDeployCommandThatCannotStartIsAnErrorAndTheWindowIsFreedAgain()
+		public void APreOrPostDeployCommandThatCannotStartIsAnErrorAndTheWindowIsFreedAgain()
 		{
 			string site = MakeSite();
 			SaveProfileSettings(p => p.PreDeployCommand = Path.Combine(Root, "missing.sh"));
@@ -273,11 +273,15 @@ namespace UnleashIt.Tests
 			Set("tbSourceDirectory", site);
 			Set("tbDestinationDirectory", Path.Combine(Root, "dest"));
 
-			Gui.Click(m_main, "btnDeploy");
+			foreach (bool pre in new[] { true, false })
+			{
+				Gui.Click(m_main, "btnDeploy");
 
-			Assert.NotEmpty(Gui.Answer());
-			Gui.WaitFor(() => Status() == "Finished deployment" && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying") && Gui.Field<Button>(m_main, "btnDeploy").Text == "Deploy", "the window to be freed");
-			Assert.False(Directory.Exists(Path.Combine(Root, "dest")));
+				Assert.NotEmpty(Gui.Answer());
+				Gui.WaitFor(() => Status() == "Finished deployment" && !(bool)Gui.Field(m_main, "m_isCurrentlyDeploying") && Gui.Field<Button>(m_main, "btnDeploy").Text == "Deploy", "the window to be freed");
+				Assert.Equal(!pre, File.Exists(Path.Combine(Root, "dest", "Default.aspx")));
+				Gui.Ui(delegate { Profile profile = Gui.Field<Config>(m_main, "m_config").ActiveProfile; profile.PostDeployCommand = profile.PreDeployCommand; profile.PreDeployCommand = ""; });
+			}
 		}
 
 		[Fact]

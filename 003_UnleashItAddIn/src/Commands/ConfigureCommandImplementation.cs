@@ -65,58 +65,65 @@ namespace UnleashIt.AddIn.Commands
 				return;
 			}
 
-			// Read the current configuration.
-			Common.Config			config = new UnleashIt.Common.Config();
-			Common.Profile			current = null;
-
-			// Trying to locate the quick deploy profile.
-			foreach (UnleashIt.Common.Profile prof in config.Profiles)
+			// The mutex is given up however the dialog ends, so that no instance stays locked out.
+			try
 			{
-				// The match ignores case but not spacing, so a profile renamed with extra spaces
-				// is no longer found.
-				if (prof.ProfileName.ToLower() == "quick deploy profile")
+				// Read the current configuration.
+				Common.Config			config = new UnleashIt.Common.Config();
+				Common.Profile			current = null;
+
+				// Trying to locate the quick deploy profile.
+				foreach (UnleashIt.Common.Profile prof in config.Profiles)
 				{
-					current = prof; break;
+					// The match ignores case but not spacing, so a profile renamed with extra spaces
+					// is no longer found.
+					if (prof.ProfileName.ToLower() == "quick deploy profile")
+					{
+						current = prof; break;
+					}
+				}
+
+				//
+				// Display the configuration dialog.
+				//
+
+				if (current != null)
+				{
+					UnleashIt.frmConfigureProfile frm;
+					frm = new UnleashIt.frmConfigureProfile(config, current);
+
+					DialogResult			res;
+
+					res = frm.ShowDialog();
+					frm.Dispose();
+					// Changes are written only on OK; cancelling discards edits made to the in-memory
+					// config.
+					if (res == DialogResult.OK)
+					{
+						// Save the updated configuration.
+						config.Save();
+					}
+				}
+				else
+				{
+					MessageBox.Show(
+						"Unable to locate the quick deploy profile.",
+						"Unleash It", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}
-
-			//
-			// Display the configuration dialog.
-			//
-
-			if (current != null)
+			finally
 			{
-				UnleashIt.frmConfigureProfile frm;
-				frm = new UnleashIt.frmConfigureProfile(config, current);
-
-				DialogResult			res;
-
-				res = frm.ShowDialog();
-				// Changes are written only on OK; cancelling discards edits made to the in-memory
-				// config.
-				if (res == DialogResult.OK)
+				// Release must come before Close, and only from the owning thread; releasing an
+				// unowned mutex throws.
+				if (this.m_bInstanceIsOwnerOfMutex)
 				{
-					// Save the updated configuration.
-					config.Save();
+					this.m_objMutex.ReleaseMutex();
+					this.m_bInstanceIsOwnerOfMutex = false;
 				}
-			}
-			else
-			{
-				MessageBox.Show(
-					"Unable to locate the quick deploy profile.",
-					"Unleash It", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-			}
 
-			// Release must come before Close, and only from the owning thread; releasing an
-			// unowned mutex throws.
-			if (this.m_bInstanceIsOwnerOfMutex)
-			{
-				this.m_objMutex.ReleaseMutex();
-				this.m_bInstanceIsOwnerOfMutex = false;
+				this.m_objMutex.Close();
+				this.m_objMutex = null;
 			}
-
-			this.m_objMutex.Close();
-			this.m_objMutex = null;
 		}
 	}
 }

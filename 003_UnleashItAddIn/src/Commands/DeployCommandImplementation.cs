@@ -68,6 +68,7 @@ namespace UnleashIt.AddIn.Commands
 			UnleashIt.AddIn.Gui.frmDeploy	frm = new Gui.frmDeploy(config, projfile, cfg);
 
 			frm.ShowDialog();
+			frm.Dispose();
 		}
 	}
 }

@@ -475,8 +475,8 @@ namespace UnleashIt.AddIn.Gui
 		private void btnDestinationZipFile_Click(object sender, System.EventArgs e)
 		{
 			sfd.Filter = "ZIP files (*.zip)|*.zip";
-			if (btnDestinationZipFile.Text != "")
-				sfd.InitialDirectory = btnDestinationZipFile.Text;
+			if (tbDestinationZipFile.Text != "")
+				sfd.InitialDirectory = tbDestinationZipFile.Text;
 			if (sfd.ShowDialog() == DialogResult.OK)
 			{
 				this.tbDestinationZipFile.Text = sfd.FileName;
@@ -780,6 +780,9 @@ namespace UnleashIt.AddIn.Gui
 				// ThreadStart takes no arguments, so DelegateAdapter carries the source and
 				// destination types into StartDeployment.
 				m_deployThread = new Thread((ThreadStart)new DelegateAdapter(d, new object[] { sourceType, destType }));
+				// Set here as well, so that a second click before the thread runs cancels rather
+				// than deploys again.
+				m_isCurrentlyDeploying = true;
 				m_deployThread.Start();
 			}
 			else
@@ -837,28 +840,30 @@ namespace UnleashIt.AddIn.Gui
 			Trace.WriteLine("");
 			Trace.WriteLine("");
 
-			//Run pre-deployment command
-			if (m_config.ActiveProfile.PreDeployCommand.Trim().Length > 0)
-			{
-				InformationTextDelegate i = new InformationTextDelegate(this.SetInformationMessage);
-				this.Invoke(i, new object[] { "Running pre-deploy command..." });
-
-				Trace.WriteLine("------ Running Pre-Deploy Command ------");
-				Trace.WriteLine("");
-				ProcessStartInfo startInfo1 = new ProcessStartInfo(m_config.ActiveProfile.PreDeployCommand, m_config.ActiveProfile.PreDeployArguments);
-				startInfo1.CreateNoWindow = true;
-				startInfo1.UseShellExecute = true;
-				Process process1 = Process.Start(startInfo1);
-				// Blocks the deploy thread until the command exits, so files are retrieved only
-				// after the pre-deploy command finishes.
-				process1.WaitForExit();
-				Trace.WriteLine("");
-				Trace.WriteLine("------ Finish Running Pre-Deploy Command ------");
-				Trace.WriteLine("");
-			}
-
 			try
 			{
+				//Run pre-deployment command
+				if (m_config.ActiveProfile.PreDeployCommand.Trim().Length > 0)
+				{
+					InformationTextDelegate itdPre = new InformationTextDelegate(this.SetInformationMessage);
+					this.Invoke(itdPre, new object[] { "Running pre-deploy command..." });
+
+					Trace.WriteLine("------ Running Pre-Deploy Command ------");
+					Trace.WriteLine("");
+					ProcessStartInfo startInfo1 = new ProcessStartInfo(m_config.ActiveProfile.PreDeployCommand, m_config.ActiveProfile.PreDeployArguments);
+					startInfo1.CreateNoWindow = true;
+					startInfo1.UseShellExecute = true;
+					Process process1 = Process.Start(startInfo1);
+					// Blocks the deploy thread until the command exits, so files are retrieved only
+					// after the pre-deploy command finishes. A command that cannot be started is an
+					// error of the deploy; a document that a running program opens gives no process.
+					if (process1 != null)
+						process1.WaitForExit();
+					Trace.WriteLine("");
+					Trace.WriteLine("------ Finish Running Pre-Deploy Command ------");
+					Trace.WriteLine("");
+				}
+
 				//Retrieve folders
 				Trace.WriteLine("------ Retrieving Folder Structure ------");
 				Trace.WriteLine("");
@@ -1029,8 +1034,17 @@ namespace UnleashIt.AddIn.Gui
 					ProcessStartInfo startInfo = new ProcessStartInfo(m_config.ActiveProfile.PostDeployCommand, m_config.ActiveProfile.PostDeployArguments);
 					startInfo.CreateNoWindow = true;
 					startInfo.UseShellExecute = true;
-					Process process = Process.Start(startInfo);
-					process.WaitForExit();
+					try
+					{
+						Process process = Process.Start(startInfo);
+						if (process != null)
+							process.WaitForExit();
+					}
+					catch (Exception ex)
+					{
+						Trace.WriteLine("****** ERROR: " + ex.Message + " ******");
+						MessageBox.Show(this, ex.Message, "General Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
 					Trace.WriteLine("");
 					Trace.WriteLine("------ Finish Running Post-Deploy Command ------");
 					Trace.WriteLine("");
@@ -1060,6 +1074,7 @@ namespace UnleashIt.AddIn.Gui
 
 		private void EnableDisableMenuItems(bool enabled)
 		{
+			Image previousImage = this.btnDeploy.Image;
 			//Update user interface
 			if (!enabled)
 			{
@@ -1071,6 +1086,8 @@ namespace UnleashIt.AddIn.Gui
 				this.btnDeploy.Image = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("UnleashIt.AddIn.Images.Go.png"));
 				this.btnDeploy.Text = "&Deploy";
 			}
+			if (previousImage != null)
+				previousImage.Dispose();
 
 			this.grpDestination.Enabled = enabled;
 			this.tabCtrlMasks.Enabled = enabled;
