@@ -140,6 +140,7 @@ namespace UnleashIt.Plugins
             // to the next deployment.
             Configuration.frmExcludeConfig dlg = new UnleashIt.Plugins.Configuration.frmExcludeConfig(m_pathToConfig, profile.ProfileName);
             dlg.ShowDialog(parent);
+            dlg.Dispose();
         }
 
         #endregion

@@ -55,6 +55,7 @@ namespace UnleashIt.Plugins.BuildScripts
 			// Blocks the caller until NAnt exits; the exit code is not read, so a failed build
 			// does not stop the deployment.
 			p.WaitForExit();
+			p.Close();
 		
 			return false;
 		
@@ -131,6 +132,7 @@ namespace UnleashIt.Plugins.BuildScripts
 
 				doc.Save ( m_pathToConfig );
 			}
+			configUI.Dispose();
 		}
 
 		public string Description
@@ -168,11 +170,12 @@ namespace UnleashIt.Plugins.BuildScripts
 		#endregion
 
 		/// <summary>
-		/// Leaves the fields as they were when the file or this profile's node is missing, so
-		/// values from an earlier load can carry over.
+		/// The build file is this profile's alone, so none is kept from an earlier load; the NAnt
+		/// path stays as it was when the file is missing.
 		/// </summary>
 		private void LoadProfile ( UnleashIt.Common.Profile profile )
 		{
+			m_buildFile = null;
 			// get the configuration for this profile
 			if ( File.Exists ( m_pathToConfig ) )
 			{

@@ -47,9 +47,8 @@ namespace UnleashIt.Plugins.SourceControl
                 throw new Exception("Not a valid source type was selected.");
             }
 
-            // Fields are only overwritten for entries present in the file, so values loaded
-            // earlier by this same instance stay when the file, the profile node or a child
-            // element is missing.
+            // Only this profile's entries are kept, so a profile without settings is refused below
+            // even after another profile was loaded by this same instance.
             this.LoadProfile(profile);
 
             try {
@@ -203,8 +202,8 @@ namespace UnleashIt.Plugins.SourceControl
         /// </summary>
         private void LoadProfile(Profile profile)
         {
-            // If the file does not exist, nothing is read and the fields keep their current
-            // values.
+            // Nothing is kept from a profile loaded before.
+            m_serverPath = m_userName = m_password = m_folderPath = null;
             if (File.Exists(m_pathToConfig)) {
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;

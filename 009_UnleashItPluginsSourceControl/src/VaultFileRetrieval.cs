@@ -98,8 +98,8 @@ namespace UnleashIt.Plugins.SourceControl
                 throw new Exception("Not a valid source type was selected.");
             }
             
-            // Fields keep their previous values when the profile or a node is missing, so the
-            // empty-field check below depends on the initial empty strings.
+            // Fields are emptied before the profile is read, so the empty-field check below holds
+            // for a profile without settings even after another was loaded.
             LoadProfile(profile);
             
             try 
@@ -287,6 +287,9 @@ namespace UnleashIt.Plugins.SourceControl
         /// <param name="profile">The <see cref="UnleashIt.Common.Profile"/> to load for</param>
         private void LoadProfile(Profile profile) 
         {
+            // Nothing is kept from a profile loaded before.
+            this.m_server = this.m_userName = this.m_password = this.m_repository = this.m_folderPath = string.Empty;
+            this.m_sslEnabled = false;
             // Load the profile
             if (File.Exists(this.m_pathToConfig))
             {

@@ -53,9 +53,8 @@ namespace UnleashIt.Setup
 				{
 					Process[] processes = Process.GetProcessesByName( "UnleashIt-GUI" );
 
-					// Only exactly one matching process counts as running; two or more instances
-					// write "2".
-					if ( processes.Length == 1 )
+					// One or more matching processes count as running.
+					if ( processes.Length >= 1 )
 						WriteMessage( "1", fileName );
 					else
 						// 2 Unleash It is not running

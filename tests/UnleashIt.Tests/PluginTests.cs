@@ -65,8 +65,8 @@ namespace UnleashIt.Tests
 			Assert.False(nant.StartDeployment(SiteProfile("Site")));
 			Assert.Contains("/f:" + buildFile, File.ReadAllText(ran));
 
-			// a plug-in keeps the last profile's settings, so the unconfigured profile goes to a new one
-			Exception refused = Assert.Throws<Exception>(() => Plugin("NAnt Build").StartDeployment(SiteProfile("Other")));
+			// the same plug-in keeps nothing of the profile before
+			Exception refused = Assert.Throws<Exception>(() => nant.StartDeployment(SiteProfile("Other")));
 			Assert.Equal("The NAnt Plugin is not properly configured for this profile.", refused.Message);
 		}
 
@@ -92,7 +92,7 @@ namespace UnleashIt.Tests
 
 			Assert.Equal("from vss", File.ReadAllText(Path.Combine(Root, "source", "Default.aspx")));
 			Assert.True(File.Exists(Path.Combine(Root, "source", "images", "logo.gif")));
-			Assert.Equal("Missing Information", Assert.Throws<Exception>(() => Plugin("Visual Source Safe File Retrieval").StartDeployment(SiteProfile("Other"))).Message);
+			Assert.Equal("Missing Information", Assert.Throws<Exception>(() => vss.StartDeployment(SiteProfile("Other"))).Message);
 		}
 
 		[Fact]
@@ -127,6 +127,7 @@ namespace UnleashIt.Tests
 				vault.StartDeployment(SiteProfile("Site"));
 
 				Assert.Equal("from vault", File.ReadAllText(Path.Combine(Root, "source", "Default.aspx")));
+				Assert.Equal("Missing Information", Assert.Throws<Exception>(() => vault.StartDeployment(SiteProfile("Other"))).Message);
 			}
 			finally
 			{
