@@ -215,10 +215,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			if (m_logStream != null)
 			{
-				if (this.ActiveProfile.EnableLogging == true)
-				{
-					m_logStream.Close();
-				}
+				m_logStream.Close();
 			}
 			m_logStream = null;
 		}
@@ -249,14 +246,11 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			System.Xml.XmlDocument xDoc = new System.Xml.XmlDocument();
 			string downloadLocation = "";
 			string newVersion = "";
-			string versionFileUrl = "http://updates.example/files/webdeploy/webdeployversion.xml";
+			string versionFileUrl = "https://updates.example/files/webdeploy/webdeployversion.xml";
 			string description = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileDescription;
 
 			Version version = ApplicationVersion;
 			object[] args = {description, version.Major, version.Minor, version.Build, version.Revision};
-			String[]  nOV;
-			String cleanNewVersion = "";
-			String cleanPresentVersion = "";
 			String buildNotes = "";
 			try
 			{
@@ -286,10 +280,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						}
 					}
 
-					nOV = newVersion.Split('.');
-					cleanNewVersion = nOV[0] + nOV[1] + nOV[2] + nOV[3];
-					cleanPresentVersion = args[1] + args[2].ToString() + args[3] + args[4];
-					if (int.Parse(cleanNewVersion) > int.Parse(cleanPresentVersion))
+					if (new Version(newVersion) > version)
 					{
 						// A new version is available
 						if (MessageBox.Show("There is a newer version of WebDeploy. Would you like to download it now?\n\nUpdate Notes:\n" + buildNotes,
@@ -316,6 +307,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			}
 			catch (Exception)
 			{
+				if (forceCheck == true)
+				{
+					return MessageBox.Show("Unable to check if a new version exists.", "Unavailable", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				}
 			}
 			return DialogResult.No;
 		}
@@ -375,16 +370,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						activeProfileFound = true;
 					}
 				}
-			
-				if (!quickDeployFound)
-				{
-					this.CreateQuickDeployProfile();
-				}
 			}
 			else
 			{
 				this.m_configExists = true;
-                this.CreateQuickDeployProfile();
 			}
 
             if (File.Exists(m_pathToConfig))
@@ -421,6 +410,12 @@ namespace pelbeDex.Apps.WebDeploy.Common
                 m_startMinimized = false;
                 m_minimizeOnClose = false;
             }
+
+			// made and saved only now, so that the save keeps the settings just read
+			if (!quickDeployFound)
+			{
+				this.CreateQuickDeployProfile();
+			}
 		}
 
 		private void SaveConfig()
@@ -481,7 +476,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
 		private void CreateQuickDeployProfile()
 		{
-			Profile newProfile = new Profile("Quick Deploy Profile", true, false, false, true, true, 
+			Profile newProfile = new Profile("Quick Deploy Profile", this.m_activeProfile < 0, false, false, true, true, 
   String.Empty, true, true, false, false, false,
 				String.Empty, String.Empty, String.Empty);
 			
@@ -492,9 +487,13 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			newProfile.Extensions.Add(new Extension("*.gif"));
 			newProfile.Extensions.Add(new Extension("*.jpg"));
 			newProfile.Extensions.Add(new Extension("*.dll"));
-			this.m_profiles.Add(newProfile);
+			int index = this.m_profiles.Add(newProfile);
             this.SaveConfig();
-            this.m_activeProfile = 0;
+            // a stored default stays the active profile
+            if (this.m_activeProfile < 0)
+            {
+                this.m_activeProfile = index;
+            }
 		}
 
 		private void AppendElement(XmlDocument xmlDoc, string childName, object childText)

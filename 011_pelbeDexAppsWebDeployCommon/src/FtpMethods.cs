@@ -158,7 +158,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 				// built and no file matches.
 				BuildExtensionRegex();
 
-				// Create our FtpClient for transferring files.
+				// Create our FtpClient for transferring files. The client of an earlier run is
+				// dropped first, so the finally below never quits it when this one cannot be made.
+				m_client = null;
 				m_client = new FTPClient(ftpProf.ServerAddress, ftpProf.Port);
 				m_client.Login(ftpProf.UserName, ftpProf.Password);
 				m_client.TransferType = FTPTransferType.BINARY;
@@ -280,7 +282,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
 				BuildExtensionRegex();
 
-				// Create our FtpClient for transferring files.
+				// Create our FtpClient for transferring files. The client of an earlier run is
+				// dropped first, so the finally below never quits it when this one cannot be made.
+				m_client = null;
 				m_client = new FTPClient(ftpProf.ServerAddress, ftpProf.Port);
 				m_client.Login(ftpProf.UserName, ftpProf.Password);
 				m_client.TransferType = FTPTransferType.BINARY;
@@ -381,7 +385,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			try
 			{
-				// Create our FtpClient for transferring files.
+				// Create our FtpClient for transferring files. The client of an earlier run is
+				// dropped first, so the finally below never quits it when this one cannot be made.
+				m_client = null;
 				m_client = new FTPClient(ftpProf.ServerAddress, ftpProf.Port);
                 m_client.Login(ftpProf.UserName, ftpProf.Password);
 				m_client.TransferType = FTPTransferType.BINARY;
@@ -449,7 +455,8 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			{
 				message.AppendFormat("\nConnecting to {0} on the port {1}.\n", server, port);
 				// Constructing the client opens the connection, so a wrong host or port fails
-				// here, before any login.
+				// here, before any login; the client of an earlier test is not quit then.
+				m_client = null;
 				m_client = new FTPClient(server, port);
                 message.Append("Connected Successfully!\n");
 			}
@@ -517,9 +524,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			foreach(string extension in m_extensions)
 			{
 				mask = "^";
-                // Any character other than a letter, a digit, * or ? is escaped. This makes "."
-                // match only a literal dot.
-                rc = new Regex(@"[^A-Za-z0-9\*\?]", RegexOptions.Compiled);
+                // Any character other than a word character (letter, digit, _), * or ? is escaped.
+                // This makes "." match only a literal dot.
+                rc = new Regex(@"[^\w\*\?]", RegexOptions.Compiled);
 
 			    foreach(char c in extension.ToCharArray())
                 {
@@ -1299,6 +1306,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 				{
 					tmpPath = remotePath.Substring(0, remotePath.LastIndexOf("\\"));
 				}
+				else
+				{
+					m_client.Chdir("\\" + remoteFolder);
+				}
 
 				pathSplit = tmpPath.Split(new char[]{'\\'});
 				tmp2 = "";
@@ -1502,6 +1513,11 @@ namespace pelbeDex.Apps.WebDeploy.Common
 				if(remotePath.LastIndexOf("\\") > 0)
 				{
 					tmpPath = remotePath.Substring(0, remotePath.LastIndexOf("\\"));
+				}
+				else
+				{
+					// a file directly in the project folder goes into the remote folder itself
+					m_client.Chdir("\\" + remoteFolder);
 				}
 
 				pathSplit = tmpPath.Split(new char[]{'\\'});

@@ -287,10 +287,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			foreach(string extension in m_extensions)
 			{
 				string mask = "^";
-				// The pattern keeps letters, digits, '*' and '?' unescaped and backslash-escapes
-				// every other character, so '.' in "*.aspx" becomes a literal dot. Example:
-				// "*.aspx" becomes "^.*\.aspx$" once '*' is turned into ".*".
-				Regex charsToEscape = new Regex(@"[^A-Za-z0-9\*\?]", RegexOptions.Compiled);
+				// The pattern keeps word characters (letters, digits, '_'), '*' and '?' unescaped and
+				// backslash-escapes every other character, so '.' in "*.aspx" becomes a literal dot.
+				// Example: "*.aspx" becomes "^.*\.aspx$" once '*' is turned into ".*".
+				Regex charsToEscape = new Regex(@"[^\w\*\?]", RegexOptions.Compiled);
 
 				foreach(char c in extension.ToCharArray())
 				{
@@ -429,7 +429,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						{
 							// The bar is lowered only when the result stays above zero, so it
 							// never drops to zero or below.
-							if ((m_progressBar.Value - progVal) > 0)
+							if (m_progressBar != null && (m_progressBar.Value - progVal) > 0)
 							{
 								m_progressBar.Value -= progVal;
 							}
@@ -440,7 +440,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						}
 						else if (fileMasked)
 						{
-							if ((m_progressBar.Value - progVal) > 0)
+							if (m_progressBar != null && (m_progressBar.Value - progVal) > 0)
 							{
 								m_progressBar.Value -= ((int)fileInfo.Length)/100;
 							}
@@ -470,6 +470,13 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			if (Directory.Exists(source))
 			{
+				// A folder without files never reaches the check in the loop below.
+				if (!Directory.Exists(destination) && config.ActiveProfile.CopyEmpty)
+				{
+					Directory.CreateDirectory(destination);
+					config.WriteToLogFile("Created directory \"" + destination + "\"", true);
+				}
+
 				foreach(string s in Directory.GetFiles(source))
 				{
 					bool copyFile = false;
@@ -481,7 +488,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 					// Did the config state that we should create directories even if they are empty?
 					if (!Directory.Exists(destination) && config.ActiveProfile.CopyEmpty || (!Directory.Exists(destination) && copyFile == true))
 					{
-						m_infoPanel.Text = "Creating " + destination;
+						if (m_infoPanel != null)
+						{
+							m_infoPanel.Text = "Creating " + destination;
+						}
 						Directory.CreateDirectory(destination);
 						config.WriteToLogFile("Created directory \"" + destination + "\"", true);
 					}
@@ -495,7 +505,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 							// The bar is advanced by the file size in hundreds of bytes, before
 							// the copy and whether or not the copy happens, so skipped files still
 							// move it. Example: a 25,000 byte file adds 250.
-							m_progressBar.Value += (int)(fileInfo.Size/100);
+							if (m_progressBar != null)
+							{
+								m_progressBar.Value += (int)(fileInfo.Size/100);
+							}
 							bool copy = false;
 							// An existing target's attributes are reset to Normal first so that a
 							// read-only target does not make the overwrite fail.
@@ -511,7 +524,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 								//We check before a file should be copied in the configuration above
 								//so that we can preserve React 4 'feature' of not erroring on 
 								//non-existant destinations.
-								m_infoPanel.Text = "Detecting last modified date for " + fileInfo.FileName;
+								if (m_infoPanel != null)
+								{
+									m_infoPanel.Text = "Detecting last modified date for " + fileInfo.FileName;
+								}
 								DateTime destModDate = new FileInfo(destination + @"\" + fileInfo.FileName).LastWriteTime.ToUniversalTime();
 								DateTime sourceModDate = fileInfo.LastModDate.ToUniversalTime();
 								
@@ -536,11 +552,15 @@ namespace pelbeDex.Apps.WebDeploy.Common
 							if (copy)
 							{
 								m_filesCopied++;
-								// The target path is recorded before File.Copy runs, so a failed
-								// copy still leaves its path in CopiedFiles and DeleteCopiedFiles
-								// will try to remove it.
+								// The target path is recorded before File.Copy runs, so a cancel
+								// during the copy still leaves its path in CopiedFiles; a copy that
+								// fails takes it out again, so that DeleteCopiedFiles leaves the
+								// target that was there.
 								m_copiedFiles.Add(destination + @"\" + fileInfo.FileName);
-								m_infoPanel.Text = "Copying " + fileInfo.FileName;
+								if (m_infoPanel != null)
+								{
+									m_infoPanel.Text = "Copying " + fileInfo.FileName;
+								}
 								File.Copy(fileInfo.Path, destination + @"\" + fileInfo.FileName, true);
 								config.WriteToLogFile("Copied \"" + fileInfo.Path + "\" to \"" + destination + @"\" + fileInfo.FileName + "\"", true);
 								FileInfo f = new FileInfo(destination + @"\" + fileInfo.FileName);
@@ -555,6 +575,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
                         }
 						catch(Exception e)
 						{
+							m_copiedFiles.Remove(destination + @"\" + fileInfo.FileName);
 							config.WriteToLogFile("Failed to copy \"" + fileInfo.Path + "\"", true);
 							m_failedFiles.Add(new FileFailInfo(fileInfo.CurrentFileName, fileInfo.Path, e.Message));
 						}
@@ -676,6 +697,12 @@ namespace pelbeDex.Apps.WebDeploy.Common
 		{
 			if (Directory.Exists(source))
 			{
+				// A folder without files never reaches the check in the loop below.
+				if (!Directory.Exists(destination) && copyEmptyDirectories == true)
+				{
+					Directory.CreateDirectory(destination);
+				}
+
 				foreach(string s in Directory.GetFiles(source))
 				{
 					bool copyFile = false;
@@ -741,6 +768,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						}
 						catch(Exception e)
 						{
+							m_copiedFiles.Remove(destination + @"\" + fileInfo.FileName);
 							m_failedFiles.Add(new FileFailInfo(fileInfo.CurrentFileName, fileInfo.Path, e.Message));
 						}
 					}
@@ -845,7 +873,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
 					// Progress moves by size/100 before the copy decision, matching the directory
 					// copy path.
-					m_progressBar.Value += (int)(fileInfo.Size/100);
+					if (m_progressBar != null)
+					{
+						m_progressBar.Value += (int)(fileInfo.Size/100);
+					}
 					if (File.Exists(destination + @"\" + relPath))
 					{
 						FileInfo file=new FileInfo(destination + @"\" + relPath);
@@ -858,7 +889,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 						//We check before a file should be copied in the configuration above
 						//so that we can preserve React 4 'feature' of not erroring on 
 						//non-existant destinations.
-						m_infoPanel.Text = "Detecting last modified date for " + fileInfo.FileName;
+						if (m_infoPanel != null)
+						{
+							m_infoPanel.Text = "Detecting last modified date for " + fileInfo.FileName;
+						}
 						DateTime destModDate = new FileInfo(destination + @"\" + relPath).LastWriteTime.ToUniversalTime();
 						DateTime sourceModDate = fileInfo.LastModDate.ToUniversalTime();
 						
@@ -880,7 +914,10 @@ namespace pelbeDex.Apps.WebDeploy.Common
 					{
 						m_filesCopied++;
 						m_copiedFiles.Add(destination + @"\" + relPath);
-						m_infoPanel.Text = "Copying " + fileInfo.FileName;
+						if (m_infoPanel != null)
+						{
+							m_infoPanel.Text = "Copying " + fileInfo.FileName;
+						}
 						File.Copy(fileInfo.Path, destination + @"\" + relPath, true);
 						config.WriteToLogFile("Copied \"" + fileInfo.Path + "\" to \"" + destination + relPath + "\"", true);
 						FileInfo f = new FileInfo(destination + @"\" + relPath);
@@ -983,8 +1020,11 @@ namespace pelbeDex.Apps.WebDeploy.Common
 							}
 						}
 					}
-					catch 
+					catch (Exception e)
 					{
+						// An element that cannot be read, such as a config without a name or with
+						// a missing output folder, is passed over and said in the log.
+						config.WriteToLogFile("Passed over an element of \"" + source + "\": " + e.Message, true);
 					}
 				}
 

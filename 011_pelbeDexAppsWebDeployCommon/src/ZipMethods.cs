@@ -121,11 +121,21 @@ namespace pelbeDex.Apps.WebDeploy.Common
                             m_zipStream = new ZipOutputStream(File.Create(destinationFile));
                             // Level 5 is a middle setting on the 0 to 9 compression scale.
                             m_zipStream.SetLevel(5);
-                            TraverseDirectoryForCopy(source, "", config);
-                            // Finish writes the zip central directory; if it is skipped, the file
-                            // cannot be opened as an archive.
-                            m_zipStream.Finish();
-                            m_zipStream.Close();
+                            try
+                            {
+                                TraverseDirectoryForCopy(source, "", config);
+                            }
+                            finally
+                            {
+                                // Finish writes the zip central directory; if it is skipped, the
+                                // file cannot be opened as an archive. A walk that fails is
+                                // finished too; a cancel has already closed the stream.
+                                if (m_zipStream != null)
+                                {
+                                    m_zipStream.Finish();
+                                    m_zipStream.Close();
+                                }
+                            }
                             break;
                     }
                     break;
@@ -192,9 +202,16 @@ namespace pelbeDex.Apps.WebDeploy.Common
                             m_crc = new Crc32();
                             m_zipStream = new ZipOutputStream(File.Create(destinationFile));
                             m_zipStream.SetLevel(5);
-                            TraverseUnattendedForCopy(source, "", overwriteOlderOnly, copyEmptyDirectories);
-                            m_zipStream.Finish();
-                            m_zipStream.Close();
+                            try
+                            {
+                                TraverseUnattendedForCopy(source, "", overwriteOlderOnly, copyEmptyDirectories);
+                            }
+                            finally
+                            {
+                                // a walk that fails still finishes and closes the archive
+                                m_zipStream.Finish();
+                                m_zipStream.Close();
+                            }
                             break;
                     }
                     break;
@@ -226,12 +243,12 @@ namespace pelbeDex.Apps.WebDeploy.Common
             }
         }
         /// <summary>
-        /// Clears the selection and counters between runs. m_copiedFiles is not cleared, so its
-        /// entries build up across runs.
+        /// Clears the selection, the copied files and counters between runs.
         /// </summary>
         public void Reset()
         {
             m_filesCopied = 0;
+            m_copiedFiles.Clear();
             m_failedFiles.Clear();
             m_filesToCopy.Clear();
             m_foldersToInclude.Clear();
@@ -245,7 +262,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
         #region Methods (private)
         /// <summary>
         /// Turns each wildcard mask into an anchored, case-insensitive regex. Every character other
-        /// than a letter, digit, * or ? is escaped first; then * becomes .* and ? becomes .?. For
+        /// than a word character (letter, digit, _), * or ? is escaped first; then * becomes .* and ? becomes .?. For
         /// example, "*.aspx" becomes ^.*\.aspx$. Because of .?, a ? also matches no character at
         /// all.
         /// </summary>
@@ -253,7 +270,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
         {
             this.m_fileMasks.Clear();
 
-            Regex reSpecial = new Regex(@"[^A-Za-z0-9\*\?]", RegexOptions.Compiled);
+            Regex reSpecial = new Regex(@"[^\w\*\?]", RegexOptions.Compiled);
 
             foreach(string mask in m_extensions)
             {
@@ -323,12 +340,9 @@ namespace pelbeDex.Apps.WebDeploy.Common
                         m_copiedFiles.Add(destination + @"\" + fileToCopy.FileName);
                         m_infoPanel.Text = "Compressing " + fileToCopy.CurrentFileName;
 
-                        FileStream fs = File.Open(fileToCopy.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
                         // The whole file is loaded into memory, so the largest file that can be
-                        // packed is limited by available memory and by array size. A single Read
-                        // is assumed to fill the buffer.
-                        byte[] buffer = new byte[fs.Length];
-                        fs.Read(buffer, 0, buffer.Length);
+                        // packed is limited by available memory and by array size.
+                        byte[] buffer = File.ReadAllBytes(fileToCopy.Path);
 
                         string strFilename = destination + @"\" + fileToCopy.FileName;
                         // At the root, destination is "", which would give the entry a leading
@@ -340,8 +354,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
                         strFilename = strFilename.Replace(@"\", @"/");
                         ZipEntry entry = new ZipEntry(strFilename);
                         entry.DateTime = fileToCopy.LastModDate;
-                        entry.Size = fs.Length;
-                        fs.Close();
+                        entry.Size = buffer.Length;
 
                         // The CRC and size are set before PutNextEntry, so the entry header
                         // carries them directly.
@@ -435,9 +448,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
                         m_filesCopied++;
                         m_copiedFiles.Add(destination + @"\" + fileToCopy.FileName);
 
-                        FileStream fs = File.Open(fileToCopy.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
-                        byte[] buffer = new byte[fs.Length];
-                        fs.Read(buffer, 0, buffer.Length);
+                        byte[] buffer = File.ReadAllBytes(fileToCopy.Path);
 
                         string strFilename = destination + @"\" + fileToCopy.FileName;
                         if (strFilename.StartsWith(@"\"))
@@ -447,8 +458,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
                         strFilename = strFilename.Replace(@"\", @"/");
                         ZipEntry entry = new ZipEntry(strFilename);
                         entry.DateTime = fileToCopy.LastModDate;
-                        entry.Size = fs.Length;
-                        fs.Close();
+                        entry.Size = buffer.Length;
 
                         m_crc.Reset();
                         m_crc.Update(buffer);
@@ -505,7 +515,7 @@ namespace pelbeDex.Apps.WebDeploy.Common
 
         /// <summary>
         /// Entry names are the file paths relative to the folder of the project file. A path
-        /// outside that folder keeps its full absolute path as the entry name.
+        /// outside that folder keeps its full path, less its root, as the entry name.
         /// </summary>
         private void CopyFilesVSProject(string source, Config config)
         {
@@ -520,20 +530,15 @@ namespace pelbeDex.Apps.WebDeploy.Common
                     m_filesCopied++;
                     m_copiedFiles.Add(relativeFile);
 
-                    FileStream fs = File.Open(fileToCopy.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    byte[] buffer = new byte[fs.Length];
-                    fs.Read(buffer, 0, buffer.Length);
+                    byte[] buffer = File.ReadAllBytes(fileToCopy.Path);
 
-                    // No CRC, size or date is set here, so the library fills them in. Backslashes
-                    // in relativeFile are not turned into forward slashes.
-                    ZipEntry entry = new ZipEntry(relativeFile);
+                    // No CRC, size or date is set here, so the library fills them in. The entry
+                    // name takes forward slashes and loses any root, as zip names must.
+                    ZipEntry entry = new ZipEntry(ZipEntry.CleanName(relativeFile));
 
                     m_zipStream.PutNextEntry(entry);
                     m_zipStream.Write(buffer, 0, buffer.Length);
                     config.WriteToLogFile("Wrote \"" + fileToCopy.Path + "\" to the zip file", true);
-                    // If Write throws, this Close is skipped and the file handle stays open until
-                    // it is finalized.
-                    fs.Close();
                 }
                 catch(System.Threading.ThreadAbortException)
                 {
@@ -640,15 +645,12 @@ namespace pelbeDex.Apps.WebDeploy.Common
                     m_filesCopied++;
                     m_copiedFiles.Add(relativeFile);
 
-                    FileStream fs = File.Open(fileToCopy.Path, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    byte[] buffer = new byte[fs.Length];
-                    fs.Read(buffer, 0, buffer.Length);
+                    byte[] buffer = File.ReadAllBytes(fileToCopy.Path);
 
-                    ZipEntry entry = new ZipEntry(relativeFile);
+                    ZipEntry entry = new ZipEntry(ZipEntry.CleanName(relativeFile));
 
                     m_zipStream.PutNextEntry(entry);
                     m_zipStream.Write(buffer, 0, buffer.Length);
-                    fs.Close();
                 }
                 catch(System.Threading.ThreadAbortException)
                 {

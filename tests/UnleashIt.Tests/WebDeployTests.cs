@@ -11,20 +11,24 @@ namespace UnleashIt.Tests
 	/// <summary>WebDeploy's transfer methods, as its unattended Traverse runs them.</summary>
 	public class WebDeployTests : SiteTest
 	{
-		private static readonly string[] SiteMasks = { "*.aspx", "*.gif" };
+		// a mask with an underscore is taken as it is written
+		private static readonly string[] SiteMasks = { "*.aspx", "*.gif", "*_old.aspx" };
+		private static readonly string[] ProjectMasks = { "*.aspx", "*.css", "*.dll" };
 
 		[Fact]
 		public void SystemMethodsCopyAFolderAndDeleteWhatTheyCopied()
 		{
 			string site = MakeSite();
+			Directory.CreateDirectory(Path.Combine(site, "empty"));
 			string dest = Path.Combine(Root, "dest");
 			WebDeploy.SystemMethods system = new WebDeploy.SystemMethods();
 			system.Extensions = SiteMasks;
 			system.Traverse(site, dest, WebDeploy.TraverseType.ForSize, false, false, WebDeploy.SourceType.Directory, "");
-			system.Traverse(site, dest, WebDeploy.TraverseType.ForCopy, false, false, WebDeploy.SourceType.Directory, "");
+			system.Traverse(site, dest, WebDeploy.TraverseType.ForCopy, false, true, WebDeploy.SourceType.Directory, "");
 
 			Assert.Equal("gif", File.ReadAllText(Path.Combine(dest, "images", "logo.gif")));
 			Assert.False(File.Exists(Path.Combine(dest, "Default.aspx.cs")));
+			Assert.True(Directory.Exists(Path.Combine(dest, "empty")));
 
 			system.DeleteCopiedFiles();
 			Assert.False(File.Exists(Path.Combine(dest, "Default.aspx")));
@@ -33,6 +37,25 @@ namespace UnleashIt.Tests
 			system.Reset();
 			Assert.Equal(0, system.FilesToCopy.Count);
 			Assert.Equal(0, system.FilesCopied);
+		}
+
+		[Fact]
+		public void SystemMethodsCopyWithTheProfilesSettingsWhereNoProgressBarOrPanelIsGiven()
+		{
+			string site = MakeSite();
+			Directory.CreateDirectory(Path.Combine(site, "empty"));
+			string dest = Path.Combine(Root, "dest");
+			WebDeploy.Config config = new WebDeploy.Config();
+			config.ActiveProfile.CopyEmpty = true;
+			WebDeploy.SystemMethods system = new WebDeploy.SystemMethods();
+			system.Extensions = SiteMasks;
+			system.Traverse(site, dest, WebDeploy.TraverseType.ForFolders, null, null, config, WebDeploy.SourceType.Directory, "");
+			system.Traverse(site, dest, WebDeploy.TraverseType.ForSize, null, null, config, WebDeploy.SourceType.Directory, "");
+			system.Traverse(site, dest, WebDeploy.TraverseType.ForCopy, null, null, config, WebDeploy.SourceType.Directory, "");
+
+			Assert.Empty(system.FailedFiles);
+			Assert.Equal("gif", File.ReadAllText(Path.Combine(dest, "images", "logo.gif")));
+			Assert.True(Directory.Exists(Path.Combine(dest, "empty")));
 		}
 
 		[Fact]
@@ -47,6 +70,7 @@ namespace UnleashIt.Tests
 
 			using (ZipFile file = new ZipFile(zip))
 				Assert.Contains("images/logo.gif", file.Cast<ZipEntry>().Select(e => e.Name.TrimStart('/')));
+
 		}
 
 		[Fact]
@@ -68,6 +92,47 @@ namespace UnleashIt.Tests
 				ftp.DeleteCopiedFiles(profile);
 				Assert.False(File.Exists(Path.Combine(server.Folder, "www", "Default.aspx")));
 			}
+		}
+
+		[Fact]
+		public void FtpMethodsSendTheFilesOfAProjectsFolderIntoTheRemoteFolder()
+		{
+			string project = MakeProject();
+			using (FtpServer server = new FtpServer(Path.Combine(Root, "ftp")))
+			{
+				WebDeploy.Config config = new WebDeploy.Config();
+				foreach (string folder in new[] { "unattended", "attended" })
+				{
+					Directory.CreateDirectory(Path.Combine(server.Folder, folder));
+					WebDeploy.FtpProfile profile = new WebDeploy.FtpProfile("127.0.0.1", FtpServer.User, FtpServer.Password, folder, server.Port);
+					WebDeploy.FtpMethods ftp = new WebDeploy.FtpMethods();
+					ftp.Extensions = ProjectMasks;
+					if (folder == "unattended")
+					{
+						ftp.Traverse(project, "", WebDeploy.TraverseType.ForSize, false, false, profile, WebDeploy.SourceType.VisualStudioProject, "release");
+						ftp.Traverse(project, "", WebDeploy.TraverseType.ForCopy, false, false, profile, WebDeploy.SourceType.VisualStudioProject, "release");
+					}
+					else
+					{
+						ftp.Traverse(project, "", WebDeploy.TraverseType.ForSize, new ProgressBar(), new StatusBarPanel(), config, profile, WebDeploy.SourceType.VisualStudioProject, "release");
+						ftp.Traverse(project, "", WebDeploy.TraverseType.ForCopy, new ProgressBar(), new StatusBarPanel(), config, profile, WebDeploy.SourceType.VisualStudioProject, "release");
+					}
+
+					Assert.Equal("page", File.ReadAllText(Path.Combine(server.Folder, folder, "Default.aspx")));
+				}
+			}
+		}
+
+		[Fact]
+		public void ConfigReadsItsSettingsBeforeItSavesTheQuickDeployProfile()
+		{
+			Write("config/WebDeploy/WebDeployConfig.xml", "<WebDeploy><StartMinimized>True</StartMinimized><SendUsageInfo>False</SendUsageInfo></WebDeploy>");
+
+			WebDeploy.Config config = new WebDeploy.Config();
+
+			Assert.Equal("Quick Deploy Profile", config.ActiveProfile.ProfileName);
+			Assert.True(config.StartMinimized);
+			Assert.False(new WebDeploy.Config().SendUsageInformation);
 		}
 	}
 }
