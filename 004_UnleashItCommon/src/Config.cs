@@ -227,14 +227,7 @@ namespace UnleashIt.Common
 		{			
 			XmlDocument doc = new XmlDocument();
 			string updateUrl = "";
-			string appName = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileDescription;
 			Version appVersion = ApplicationVersion;
-			object[] obj = new object[5];
-			obj[0] = appName;
-			obj[1] = appVersion.Major;
-			obj[2] = appVersion.Minor;
-			obj[3] = appVersion.Build;
-			obj[4] = appVersion.Revision;
 			string updateVersion = "";
 			string updateNotes = "";
 			TimeSpan ts = m_lastUpdateCheck.Date.Subtract(DateTime.Today);

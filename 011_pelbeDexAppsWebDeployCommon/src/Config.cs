@@ -247,10 +247,8 @@ namespace pelbeDex.Apps.WebDeploy.Common
 			string downloadLocation = "";
 			string newVersion = "";
 			string versionFileUrl = "https://updates.example/files/webdeploy/webdeployversion.xml";
-			string description = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileDescription;
 
 			Version version = ApplicationVersion;
-			object[] args = {description, version.Major, version.Minor, version.Build, version.Revision};
 			String buildNotes = "";
 			try
 			{
